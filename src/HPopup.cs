@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Popup registered with PopupManager under its GameObject name when Awake runs.
+/// </summary>
+public class HPopup : Popup
+{
+    private string _poupName;
+    public string popupName { get { return _poupName; } }
+
+    void Awake()
+    {
+        _poupName = this.gameObject.name;
+        SingletonMono<PopupManager>.Instance.RegisterHPopup(this);
+    }
+
+    /// <summary>
+    /// Empty by default; subclasses override it to fill themselves from data.
+    /// </summary>
+    public virtual void Show(object data)
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class HSwitchManager : Singleton<HSwitchManager>
+{
+    /// <summary>
+    /// Ignores key and always returns the given default.
+    /// </summary>
+    public bool GetOrDefault(string key, bool value)
+    {
+        return value;
+    }
+
+    public bool isShareEnable
+    {
+        get
+        {
+            // Sharing is always on.
+            return true;
+        }
+    }
+}

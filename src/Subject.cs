@@ -1,0 +1,47 @@
+using UnityEngine.SceneManagement;
+using System.Collections.Generic;
+
+/// <summary>
+/// Observers are kept in attach order, and Notify picks one by that position.
+/// </summary>
+public abstract class Subject
+{
+    IList<Observer> observers = new List<Observer>();
+
+    protected Subject()
+    {
+
+    }
+
+    public void Attach(Observer achievementObserver)
+    {
+        observers.Add(achievementObserver);
+    }
+
+    public void Detach(Observer achievementObserver)
+    {
+        observers.Remove(achievementObserver);
+    }
+
+    public void DetachAll()
+    {
+        observers.Clear();
+    }
+
+    public void Notify(int index)
+    {
+        // Calls only the observer at that index; an index outside the list throws.
+        observers[index].Update();
+    }
+}
+
+
+public class SubjectAchievement : Subject
+{
+    public int ReachLevel = 1;
+    public int ReachCatLevel = 1;
+    public int TapBox;
+    public int BuyCatsTimes;
+    public int OpenBoxes;
+    public int FuseTimes;
+}
