@@ -1,6 +1,4 @@
 using UnityEngine;
-using PrironorSDKUnity;
-using com.prironor.sdkcore;
 
 public class FBManager : MonoBehaviour
 {

@@ -117,11 +117,11 @@ public class HDailySignManager : Singleton<HDailySignManager>
                 break;
             case 2:
                 // 发一个中箱子，如果中箱子修养没解锁，发个小箱子
-                reward = _ReceiveBox(Singleton<OrnamentManager>.instance.IsCanUpgradeOrnaments() ? 3 : 1);
+                reward = _ReceiveBox(Singleton<OrnamentManager>.Instance.IsCanUpgradeOrnaments() ? 3 : 1);
                 break;
             case 3:
                 // Reward 3 gives two boxes, so two empty stand slots are needed.
-                reward = _ReceiveBox(1, Singleton<OrnamentManager>.instance.IsCanUpgradeOrnaments() ? 3 : 1);
+                reward = _ReceiveBox(1, Singleton<OrnamentManager>.Instance.IsCanUpgradeOrnaments() ? 3 : 1);
                 break;
             default:
                 break;

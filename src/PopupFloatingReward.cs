@@ -76,7 +76,7 @@ public class PopupFloatingReward : HPopup
         // Range(0, 200) returns 0 to 199, so dividing by 100 gives 0 or 1 with about equal odds.
         // Adding a third value to Type would need this range changed.
         _type = (HFloatingManager.Type)(Random.Range(0, 200) / 100);
-        if (_type == HFloatingManager.Type.DirectCoins)
+        if (_type == HFloatingManager.Type.Direct)
         {
             float num = Singleton<HFloatingManager>.Instance.CalcDirectMultiplyCoins();
             string text = SystemTools.ToUnitString(num);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using gamestable;
 
 /// <summary>
 /// Share card popup with phone and tablet variants of each card and a random caption.

@@ -503,7 +503,7 @@ public class PopupLuckyDraw : Popup
 
             ShowVideoAd((int)AdType.LuckyDraw);
 
-            TrackUtil.CustomEvent("lucky_table");
+            TrackUtil.CustomEvent("lucky_table", string.Empty, string.Empty, string.Empty);
 
         }
         else if (clickObj.Equals(ButtonDraw))
@@ -568,7 +568,7 @@ public class PopupLuckyDraw : Popup
                 PopupSpecialTutorial.Instance.Close();
             }
 
-            TrackUtil.CustomEvent("lucky_table");
+            TrackUtil.CustomEvent("lucky_table", string.Empty, string.Empty, string.Empty);
         }
     }
 

@@ -201,13 +201,9 @@ public class PopupManager : SingletonMono<PopupManager>
     {
         PopupSlotBoxScript.ShowSlotBox(boxType,targetCatSit,targetBoxSit,readyBox);
     }
-    /// <summary>
-    /// Empty body: calling this shows nothing, so the rate-us prompt from PopupNewCat never appears
-    /// through this path.
-    /// </summary>
     public void ShowPopupRateUs()
     {
-        
+        PopupRateUsScript.ShowRateUs();
     }
     public void ShowPopupQuitGame()
     {

@@ -95,7 +95,7 @@ public class PrironorSDKController : MonoBehaviour
 
     public void CheckRestore()
     {
-
+        PrironorSDKForAndroid.GetInstance().CheckRestore();
     }
 
     public void ShowBBS()

@@ -52,6 +52,11 @@ public class PrironorSDKForAndroid : MonoBehaviour {
     {
     }
 
+    public void CheckRestore()
+    {
+        currentActivity.Call("CheckRestore");
+    }
+
     public string GetChannelID()
     {
         // Returns whatever string the activity's GetChannelID method reports.

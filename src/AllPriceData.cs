@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class AllPriceData
+{
+    public PriceData[] PriceData;
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// What PurchaserManager does after a purchase went through.
+/// </summary>
+public delegate void BuyAfterDo();

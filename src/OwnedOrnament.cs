@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Copies of one ornament the player owns, saved by OrnamentManager.
+/// </summary>
+[Serializable]
+public class OwnedOrnament
+{
+    public int id;
+    public int totalCount;
+}

@@ -1,0 +1,7 @@
+// Stands in for UnityEngine.Material: a blank placeholder with a name.
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+    }
+}

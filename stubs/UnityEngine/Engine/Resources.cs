@@ -1,0 +1,24 @@
+// Stands in for UnityEngine.Resources and TextAsset: Load(path) reads Resources/<path>.json beside the binaries.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        public static Object Load(string path)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
+        }
+
+        public static T Load<T>(string path) where T : Object => Load(path) as T;
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+        public override string ToString() => text;
+    }
+}
