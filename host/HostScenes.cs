@@ -170,8 +170,10 @@ public static class HostScenes
 
             // Objects in drawing order (the popups over the main screen), components with the popups
             // first: their Awakes only register themselves, which the others' Awakes may rely on.
+            // GameSystem goes before them: it restores the timers that the popups' Starts read
+            // (PopupShop's running discount).
             var objects = plan.Select(p => Child(canvas, p.name)).ToList();
-            foreach (int i in Enumerable.Range(0, plan.Count).OrderBy(i => typeof(Popup).IsAssignableFrom(plan[i].type) ? 0 : 1))
+            foreach (int i in Enumerable.Range(0, plan.Count).OrderBy(i => plan[i].type == typeof(GameSystem) ? -1 : typeof(Popup).IsAssignableFrom(plan[i].type) ? 0 : 1))
             {
                 var behaviour = (MonoBehaviour)objects[i].AddComponent(plan[i].type);
                 sceneBehaviours.Add(behaviour);
@@ -558,6 +560,11 @@ public static class HostScenes
                 {
                     ((GameObject)Get(page, button)).transform.SetParent(groupObject.transform, false);
                 }
+            }
+            // The exclamation marks start hidden, off the screen where PageClick moves them.
+            foreach (string mark in new[] { "ImageExclamationShop", "ImageExclamationAchievement" })
+            {
+                ((RectTransform)Get(page, mark)).anchoredPosition = Vector2.right * 10000f;
             }
 
             foreach (string[] parents in Parents)

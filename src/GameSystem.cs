@@ -250,6 +250,8 @@ public class GameSystem : SingletonMono<GameSystem>
         CheckUpgradeSpawnTime();
         CheckUpgradeSpawnVideoTime();
         CheckRecoverLuckyDrawVideoTime();
+        CheckRecoverShopDiscountTime();
+        CheckRecoverShopDiscountVideoTime();
         // Offline earnings run after CheckRecoverDoubleMoney. That method never writes the
         // persisted DoubleMoneyTime below what is still left, so the 40% share still uses the
         // remaining double time.
@@ -373,6 +375,8 @@ public class GameSystem : SingletonMono<GameSystem>
         MathUpgradeSpawnTime();
         MathUpgradeSpawnVideoTime();
         MathLuckyDrawVideoTime();
+        MathShopDicountTime();
+        MathShopDiscountVideoTime();
     }
     private void MathBackEarn()
     {

@@ -1,0 +1,83 @@
+using System.Linq;
+using Xunit;
+
+public class RewardJobTests : PlayerGameTest
+{
+    [Fact]
+    public void LuckyDrawSpinsTheWheelGivesWhatItLandedOnAndThenHasAVideoCooldown()
+    {
+        Start(testMode: true);
+        FinishTutorial();
+        MergeNewCat(6);
+        // The first spin, the daily free one, lands on the gold collar.
+        Run("tap ButtonLuckyDraw", "wait 1", "tap ButtonFree", "wait 9", "tap ButtonDraw", "wait 1");
+        Assert.Equal(1, OrnamentManager.Instance.GetOwnedOrnament(100301).totalCount);
+        float coins = GameInfo.Instance.Money;
+        Run("tap ButtonLuckyDraw", "wait 1", "tap ButtonDial", "wait 9", "tap ButtonDraw", "wait 1");
+        // The seeded video spin lands on the middle coins: 600 s of earnings.
+        Assert.True(GameInfo.Instance.Money > coins + 600 * GameInfo.Instance.MoneyEarn);
+        Run("tap ButtonLuckyDraw", "wait 1");
+        Assert.Contains("\"0:19:5", Host.Show());
+    }
+
+    [Fact]
+    public void SummerBackgroundIsGotWithAVideoAndSwitchedBackAndForth()
+    {
+        Start(testMode: true);
+        FinishTutorial();
+        MergeNewCat(5);
+        Run("tap _btnSummer", "tap _btnVideo", "wait 1", "tap _btnReplace");
+        Assert.NotNull(Host.Find("_imgBackgroundSummer2"));
+        Run("tap _btnReplaceBG");
+        Assert.Null(Host.Find("_imgBackgroundSummer2"));
+        Run("tap _btnReplaceBG");
+        Assert.NotNull(Host.Find("_imgBackgroundSummer2"));
+    }
+
+    [Fact]
+    public void DailySignInGivesTodaysBoxOnceADay()
+    {
+        Start(testMode: true);
+        FinishTutorial();
+        MergeNewCat(7);
+        Run("tap _btnDailySign", "wait 1", "tap _btnReceive", "wait 1");
+        Assert.Equal(1, Host.BoxOn(1).Type);
+        Run("tap _btnReceive", "wait 1");
+        Assert.Contains("_btnReceive(off)", Host.Show());
+        Assert.Single(Enumerable.Range(1, 12), n => Host.BoxOn(n)?.Type == 1);
+    }
+
+    [Fact]
+    public void DailyTaskShowsProgressAndPaysDoubleAfterAVideo()
+    {
+        Start(testMode: true);
+        FinishTutorial();
+        MergeNewCat(7);
+        Run("tap _btnDailyTask", "wait 1", "tap ButtonAddLevel", "wait 1");
+        Assert.Contains("\"解锁1块新地块\" \"1/1\"", Host.Show());
+        float coins = GameInfo.Instance.Money;
+        Run("tap btnReceive", "tap _btnVideo", "wait 1");
+        Assert.InRange(GameInfo.Instance.Money - coins, 600 * GameInfo.Instance.MoneyEarn, 602 * GameInfo.Instance.MoneyEarn);
+        Assert.DoesNotContain("btnReceive", Host.Show());
+    }
+
+    [Fact]
+    public void FloatingRewardOffersFiveFoldEarningsOrDirectCoins()
+    {
+        Start(testMode: true);
+        FinishTutorial();
+        MergeNewCat(3);
+        float earn = GameInfo.Instance.MoneyEarn;
+        // The seeded offers: five-fold earnings first, then direct coins.
+        TapFloatingButton();
+        Assert.Contains("[PopupFloatingReward] \"5x\"", Host.Show());
+        Run("tap _btnPlay", "wait 1");
+        float coins = GameInfo.Instance.Money;
+        Run("wait 10");
+        Assert.InRange(GameInfo.Instance.Money - coins, 49.5f * earn, 50.5f * earn);
+        TapFloatingButton();
+        coins = GameInfo.Instance.Money;
+        Run("tap _btnPlay");
+        Assert.InRange(GameInfo.Instance.Money - coins, 120 * earn, 121 * earn);
+    }
+}
