@@ -106,6 +106,24 @@ public class RewardRuleTests : PlayerGameTest
     }
 
     [Fact]
+    public void EachDailyTaskCountsItsOwnActionOnceTheTasksAreOpen()
+    {
+        Start(testMode: true);
+        FinishTutorial();
+        MergeNewCat(7);
+        Restart(testMode: true);
+        GameInfo.Instance.Money = 100000;
+        Run("tap _btnDailyTask", "wait 1", "tap _btnClose");
+        MergeNewCat(8);
+        Run("tap ButtonShop", "tap ButtonBuy", "tap PopupShop/ButtonClose", "tap _btnDailyTask", "wait 1");
+        string shown = Host.Show();
+        Assert.Contains("\"购买3只猫咪\" \"1/3\"", shown);
+        Assert.Contains("\"打开10个猫箱\" \"2/10\"", shown);
+        Assert.Contains("\"解锁1块新地块\" \"2/1\"", shown);
+        Assert.Contains("\"合成出更高等级的猫咪\" \"1/1\"", shown);
+    }
+
+    [Fact]
     public void DailyTasksStartAfreshOnANewDay()
     {
         Start(testMode: true);
