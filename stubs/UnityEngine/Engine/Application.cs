@@ -33,7 +33,6 @@ namespace UnityEngine
         public static float deltaTime => 1f / Engine.FramesPerSecond;
         public static float time => (float)Engine.FrameCount / Engine.FramesPerSecond;
         public static float realtimeSinceStartup => time;
-        public static int frameCount => Engine.FrameCount;
     }
 
     public static class Input

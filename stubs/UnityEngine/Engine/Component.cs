@@ -16,7 +16,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-        public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component
@@ -36,7 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => isActiveAndEnabled_;
     }
 
     [AttributeUsage(AttributeTargets.Field)]

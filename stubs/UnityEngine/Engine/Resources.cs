@@ -12,7 +12,6 @@ namespace UnityEngine
             return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
         }
 
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 
     public class TextAsset : Object
