@@ -82,6 +82,22 @@ public class CatObjectGroup : SingletonMono<CatObjectGroup>
     }
 
     /// <summary>
+    /// Not every change saves at once (the ornament box goes without a save), so leaving saves too.
+    /// </summary>
+    void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            SaveGroupState();
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        SaveGroupState();
+    }
+
+    /// <summary>
     /// Opens stands up to 5 + PlayerPrefsManager.Level (at most 12). The first fill, at load, is
     /// silent; each stand a level-up opens later is announced and counts for the daily task.
     /// </summary>

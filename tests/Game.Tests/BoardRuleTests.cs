@@ -106,6 +106,9 @@ public class BoardRuleTests : GameTest
         string stands = Stands();
         Restart();
         Assert.Equal(stands, Stands());
+        Run("open 4", "wait 2", "tap _btnClose");
+        Restart();
+        Assert.Null(Host.BoxOn(4));
     }
 
     [Fact]
