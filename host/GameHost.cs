@@ -226,6 +226,7 @@ public class GameHost
             case "away":
                 Engine.Pause(true);
                 Engine.ClockOffset += TimeSpan.FromSeconds(Number(words, 1));
+                Engine.AwaySeconds += Number(words, 1);
                 File.WriteAllText(ClockFile, Engine.ClockOffset.TotalSeconds.ToString(CultureInfo.InvariantCulture));
                 Engine.Pause(false);
                 break;

@@ -110,7 +110,9 @@ public static class HostScenes
             { "PopupTutorial.ButtonUpgrade", new[] { "PageClick", "ButtonUpgrade" } },
             { "PopupTutorial.TopCenterGroup", new[] { "PageClick", "TopCenterGroupRectTransform" } },
             { "FixDpi.RectTransformTopCenterGroup", new[] { "PageClick", "TopCenterGroupRectTransform" } },
-            { "PopupShopTips.RectTransformRealButtonShop", new[] { "PageClick", "ButtonShop" } } };
+            { "PopupShopTips.RectTransformRealButtonShop", new[] { "PageClick", "ButtonShop" } },
+            { "PopupShop.ImageButtonDicount", new[] { "PopupShop", "ButtonDiscount" } },
+            { "PopupSlotBox.ButtonXRectTransform", new[] { "PopupSlotBox", "ButtonClose" } } };
 
         /// <summary>
         /// Objects the code finds by name.
@@ -281,6 +283,9 @@ public static class HostScenes
             // pass (FloatingButton._InitPosition).
             var floating = Scene("FloatingButton");
             floating.transform.localPosition = new Vector3(-(1080 + ((RectTransform)floating.transform).sizeDelta.x + 10) / 2, 0, 0);
+
+            // The format of a coin prize's amount on the lucky-draw wheel.
+            Set(Scene("PopupLuckyDraw"), "_strCoinReward", "{0}");
 
             // The opening-box effect is a prefab; it only shows.
             Set(Scene("PopupSlotBox"), "ParitcleOpenBox", Prefab("ParitcleOpenBox"));

@@ -561,6 +561,7 @@ public class PopupLuckyDraw : Popup
             // Stamping the date when the free spin is used starts the daily wait in
             // CheckDailyFreeDial.
             PlayerPrefsManager.LuckyDrawDate = UnbiasedTime.Instance.Now();
+            isClicked = false;
             OnShowDialVideoSuccess();
             ImageButtonFree.sprite = SpriteButtonDial[1];
             if(PopupSpecialTutorial.Instance.isLotteryTutorialDoing)

@@ -59,7 +59,9 @@ public class BoardJobTests : GameTest
         Assert.Equal(1, Host.CatOn(1).Level);
         Run("open 2", "wait 2");
         string first = Text("PopupSlotBox/TextCatName");
-        Run("tap PopupSlotBox/ButtonUpgrade", "wait 1", "wait 2", "tap PopupSlotBox/ButtonClose");
+        Run("tap PopupSlotBox/ButtonUpgrade", "wait 1");
+        Assert.Null(Host.Find("PopupSlotBox/ButtonClose"));
+        Run("wait 2", "tap PopupSlotBox/ButtonClose");
         int level = Host.CatOn(2).Level;
         Assert.Contains(first, new[] { CatManager.Instance.Name(level - 1, 1), CatManager.Instance.Name(level - 2, 1) });
         Assert.Null(Host.BoxOn(2));

@@ -49,7 +49,7 @@ public class RewardRuleTests : PlayerGameTest
         MergeNewCat(5);
         Run("tap _btnSummer", "tap _btnShare", "wait 1", "away 1");
         Assert.Contains("_btnSummer", Host.Show());
-        Run("tap _btnShare", "wait 4", "away 1");
+        Run("tap _btnShare", "away 30");
         Assert.Contains("_btnReplaceBG", Host.Show());
         Assert.DoesNotContain("_btnSummer", Host.Show());
     }

@@ -46,7 +46,8 @@ public class ShopJobTests : GameTest
     public void TheDiscountVideoTakesThirtyPercentOffForThreeHundredSecondsAlsoAcrossARestart()
     {
         OpenShop(1000);
-        Run("tap ButtonDiscount", "wait 1");
+        Run("tap ButtonDiscount", "wait 1", "tap ButtonDiscount", "wait 1");
+        Assert.Contains("ButtonDiscount(off)", Host.Show());
         float coins = Coins;
         Run("tap ButtonBuy");
         Assert.Equal(coins - 220 * 0.7f, Coins, 0.5f);

@@ -32,7 +32,7 @@ namespace UnityEngine
     {
         public static float deltaTime => 1f / Engine.FramesPerSecond;
         public static float time => (float)Engine.FrameCount / Engine.FramesPerSecond;
-        public static float realtimeSinceStartup => time;
+        public static float realtimeSinceStartup => time + (float)Engine.AwaySeconds;   // keeps counting while the app is away
     }
 
     public static class Input

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static string StreamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static TimeSpan ClockOffset { get; set; }
+        public static double AwaySeconds { get; set; }   // how far `away` moved the clock on since the start
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; private set; }
         public static event Action OnReset;
@@ -46,7 +47,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines) co.done = true;
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear();
             FrameCount = 0; holdAwake = 0; pendingLoad = null; backPending = backDown = false; QuitRequested = false;
-            ClockOffset = TimeSpan.Zero; Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            ClockOffset = TimeSpan.Zero; AwaySeconds = 0; Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             sceneIndex = -1; sceneName = "";
             PlayerPrefs.Drop();
             OnReset?.Invoke();
