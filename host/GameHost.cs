@@ -224,11 +224,8 @@ public class GameHost
                 Engine.PressBack();
                 break;
             case "away":
-                Engine.Pause(true);
-                Engine.ClockOffset += TimeSpan.FromSeconds(Number(words, 1));
-                Engine.AwaySeconds += Number(words, 1);
+                Engine.Away(Number(words, 1));
                 File.WriteAllText(ClockFile, Engine.ClockOffset.TotalSeconds.ToString(CultureInfo.InvariantCulture));
-                Engine.Pause(false);
                 break;
             case "offline":
                 Engine.Reachability = NetworkReachability.NotReachable;

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static string StreamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static TimeSpan ClockOffset { get; set; }
-        public static double AwaySeconds { get; set; }   // how far `away` moved the clock on since the start
+        internal static double AwaySeconds { get; private set; }   // how far Away moved the clock on since the start
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; private set; }
         public static event Action OnReset;
@@ -112,10 +112,19 @@ namespace UnityEngine
 
         public static void PressBack() { backPending = true; }
 
-        public static void Pause(bool paused)
+        static void Pause(bool paused)
         {
             foreach (Behaviour b in Listeners()) Send(b, "OnApplicationPause", paused);
             if (paused) PlayerPrefs.Save();
+        }
+
+        // The app in the background for that long: the device clock and realtimeSinceStartup move on meanwhile.
+        public static void Away(double seconds)
+        {
+            Pause(true);
+            ClockOffset += TimeSpan.FromSeconds(seconds);
+            AwaySeconds += seconds;
+            Pause(false);
         }
 
         public static void Quit()
