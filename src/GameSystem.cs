@@ -34,9 +34,7 @@ public class GameSystem : SingletonMono<GameSystem>
             PlayerPrefsManager.DoubleMoneyTime = doublemoneytime;
 
             PopupDoubleMoneyScript.SetTextRemainTime(SystemTools.TimeString(doublemoneytime));
-            // The slider divides by 7200, while a fresh double-money run is only 120 seconds, so a
-            // full run fills a small part of the bar.
-            PopupDoubleMoneyScript.SetSliderTime(doublemoneytime / 7200f);
+            PopupDoubleMoneyScript.SetSliderTime(doublemoneytime / (float)TIME_DOUBLE_MONEY);
             PopupDoubleMoneyScript.CheckButtonState(doublemoneytime);
 
             PageClick.Instance.ChangeDoubleMoneyState(doublemoneytime);
@@ -62,7 +60,7 @@ public class GameSystem : SingletonMono<GameSystem>
             PlayerPrefsManager.AutoCombineTime = _autoCombineTime;
 
             PopupManager.Instance.popupAutoCombine.SetTextRemainTime(SystemTools.TimeString(_autoCombineTime));
-            PopupManager.Instance.popupAutoCombine.SetSliderTime(_autoCombineTime / 7200f);
+            PopupManager.Instance.popupAutoCombine.SetSliderTime(_autoCombineTime / (float)TIME_AUTO_COMBINE);
             PopupManager.Instance.popupAutoCombine.CheckButtonState(_autoCombineTime);
         }
     }
@@ -241,6 +239,10 @@ public class GameSystem : SingletonMono<GameSystem>
         // visibly jitters on iPhone 7.
         Application.targetFrameRate = 60;//偵數盡量為60否則iPhone7畫面抖動明顯
 
+        // Offline earnings run before CheckRecoverDoubleMoney, as on resume: the persisted
+        // DoubleMoneyTime is not yet reduced for the absence, so the 40% share still covers the
+        // double time that was left.
+        MathBackEarn();
         CheckRecoverDoubleMoney();
         CheckRecoverAutoCombine();
         CheckRecoverVideoGiftTime();
@@ -252,10 +254,6 @@ public class GameSystem : SingletonMono<GameSystem>
         CheckRecoverLuckyDrawVideoTime();
         CheckRecoverShopDiscountTime();
         CheckRecoverShopDiscountVideoTime();
-        // Offline earnings run after CheckRecoverDoubleMoney. That method never writes the
-        // persisted DoubleMoneyTime below what is still left, so the 40% share still uses the
-        // remaining double time.
-        MathBackEarn();
 
         MusicManager.Instance.PlayBGM(BGMName.Stage1, true);
 
@@ -396,8 +394,8 @@ public class GameSystem : SingletonMono<GameSystem>
             timeSpan = 7200;
 
         // The stored double-money time has not been reduced for the absence yet. MathBackEarn runs
-        // before MathDoubleMoneyTime both on resume and in Start. That stored time marks how much
-        // of the absence was covered by double money.
+        // before MathDoubleMoneyTime on resume and before CheckRecoverDoubleMoney in Start. That
+        // stored time marks how much of the absence was covered by double money.
         if (timeSpan - PlayerPrefsManager.DoubleMoneyTime > 0)
         {
             //離線獎勵錢只有正常的20%與40%
@@ -603,9 +601,11 @@ public class GameSystem : SingletonMono<GameSystem>
     private void MathFreeGiftTime()
     {
         int timeSpan = (int)(new TimeSpan(UnbiasedTime.Instance.Now().Ticks - PlayerPrefsManager.LeaveTime.Ticks)).TotalSeconds;
-        // Unlike the other timers, this one is not clamped here. It can stay negative until the
-        // running coroutine resets it to zero.
         FreeGiftTime -= timeSpan;
+        if (FreeGiftTime <= 0)
+        {
+            FreeGiftTime = 0;
+        }
     }
     private void CheckRecoverFreeGiftTime()
     {

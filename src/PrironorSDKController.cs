@@ -125,18 +125,17 @@ public class PrironorSDKController : MonoBehaviour
         WWW getData = new WWW(url);
         yield return getData;
 
-        // On a network error no callback is posted and the delegate stays registered.
+        // A network error answers with an empty string, as a failed parse does.
         if (getData.error != null)
         {
             Debug.Log("============== Switch Error:" + getData.error);
+            PostXunfengCallback(getData.url, string.Empty);
         }
         else
         {
-            // Parsed outside the try, so malformed JSON throws past the catch and no callback
-            // runs.
-            var tempSwitchData = JsonMapper.ToObject(getData.text);
             try
             {
+                var tempSwitchData = JsonMapper.ToObject(getData.text);
                 if (tempSwitchData != null && tempSwitchData.Count > 0)
                 {
                     // Only the first entry's event_ext is used; an empty or missing value is

@@ -59,7 +59,7 @@ public class SystemTools
         {
             //target is x.xxx
             number += 0.00000010000000116860974;
-            return number.ToString().Substring(0, 4);
+            return number.ToString("F9").Substring(0, 4);
         }
     }
 

@@ -44,13 +44,13 @@ public class TestMode : MonoBehaviour
 
     public void AddMoney()
     {
-        float n = float.Parse(InputFieldCoin.text);
+        float.TryParse(InputFieldCoin.text, out float n);
         SingletonMono<GameInfo>.Instance.Money += n;
     }
 
     public void SpawnCat()
     {
-        int lv = int.Parse(InputFieldLv.text);
+        int.TryParse(InputFieldLv.text, out int lv);
         if (lv < 1 || lv > SingletonMono<GameInfo>.Instance.GetGameMaxLevel()) return;
         for (int i = 0; i < SingletonMono<CatObjectGroup>.Instance.CatStandList.Count; i++)
         {

@@ -52,6 +52,13 @@ public class BoostJobTests : GameTest
         Run("tap ButtonDoubleMoney", "tap PopupDoubleMoney/ButtonDoIt", "wait 1");
         Assert.Equal((3600 - 119) * 2 * 0.2f + 119 * 2 * 0.4f, AwayEarnings(3600), 1f);
         Assert.DoesNotContain("x2", Host.Show());
+        // The same when the game was closed for that hour.
+        Run("tap ButtonDoubleMoney", "tap PopupDoubleMoney/ButtonDoIt", "wait 1", "quit");
+        PlayerPrefsManager.LeaveTime = PlayerPrefsManager.CloseTime = PlayerPrefsManager.LeaveTime.AddSeconds(-3600);
+        UnityEngine.PlayerPrefs.Save();
+        float coins = PlayerPrefsManager.Money;
+        Start();
+        Assert.Equal(coins + (3600 - 119) * 2 * 0.2f + 119 * 2 * 0.4f, Coins, 1f);
     }
 
     [Fact]

@@ -40,6 +40,10 @@ public class ShopJobTests : GameTest
         Run("tap ButtonGift", "wait 1");
         Assert.Equal("1:29:59", Host.Find("TextTime").GetComponent<Text>().text);
         Assert.Null(Host.BoxOn(2));
+        // Once the wait is over, the next start shows the shop's reminder.
+        Run("away 5400", "wait 1");
+        Restart();
+        Assert.NotNull(Host.Find("ImageExclamationShop"));
     }
 
     [Fact]
