@@ -26,6 +26,13 @@ public class MenuButton : MonoBehaviour
 		_btnDailySign.onClick.AddListener(_OnClickBtnDailySign);
 	}
 
+	private void OnDestroy()
+	{
+		PlayerPrefsManager.onUserDataUpdated -= PlayerPrefsManager_onUserDataUpdated;
+		Singleton<HDailySignManager>.Instance.onStateUpdated -= Instance_onStateUpdated;
+		Singleton<HDailyTaskManager>.Instance.onStateUpdated -= Instance_onStateUpdated;
+	}
+
 	private void Instance_onStateUpdated()
 	{
 		_UpdateContent();

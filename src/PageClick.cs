@@ -107,10 +107,15 @@ public class PageClick : SingletonMono<PageClick>
 
         _UpdateContent();
 
-        // Both subscriptions live as long as the singletons; they are never removed, so a
-        // destroyed page would still be called back.
+        // Both subscriptions are removed in OnDestroy, as the singletons outlive the page.
         PlayerPrefsManager.onUserDataUpdated += PlayerPrefsManager_onUserDataUpdated;
         HBGManager.Instance.onStateUpdated += Instance_onStateUpdated;
+    }
+
+    void OnDestroy()
+    {
+        PlayerPrefsManager.onUserDataUpdated -= PlayerPrefsManager_onUserDataUpdated;
+        HBGManager.Instance.onStateUpdated -= Instance_onStateUpdated;
     }
 
     void Instance_onStateUpdated()
@@ -291,6 +296,7 @@ public class PageClick : SingletonMono<PageClick>
                 break;
             }
             yield return null;
+            Timer += Time.deltaTime;
         }
 
         Timer = 0;

@@ -14,7 +14,7 @@ public class PopupBackEarn : Popup
 	[SerializeField] private GameObject ButtonClose;
 	
 	[SerializeField] private Image ImageTitle;
-	[SerializeField] private Sprite[] SpriteTitle = new Sprite[7];
+	[SerializeField] private Sprite[] SpriteTitle = new Sprite[8];
 	private float Earn;
 	// Use this for initialization
 	private void Start()

@@ -31,6 +31,11 @@ public class PopupBackgroundBox : Popup
         Singleton<HBGManager>.Instance.onStateUpdated += Instance_onStateUpdated;
     }
 
+    private void OnDestroy()
+    {
+        Singleton<HBGManager>.Instance.onStateUpdated -= Instance_onStateUpdated;
+    }
+
     private void Instance_onStateUpdated()
     {
         if (IsShow)

@@ -44,6 +44,11 @@ public class PopupDailySign : HPopup
         Singleton<HDailySignManager>.Instance.onStateUpdated += Instance_onStateUpdated;
 	}
 
+	private void OnDestroy()
+	{
+		Singleton<HDailySignManager>.Instance.onStateUpdated -= Instance_onStateUpdated;
+	}
+
 	private void _OnClickBtnClose()
 	{
 		SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);

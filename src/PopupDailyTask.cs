@@ -43,6 +43,11 @@ public class PopupDailyTask : HPopup
         Singleton<HDailyTaskManager>.Instance.onStateUpdated += Instance_onStateUpdated;
     }
 
+    private void OnDestroy()
+    {
+        Singleton<HDailyTaskManager>.Instance.onStateUpdated -= Instance_onStateUpdated;
+    }
+
     private void _OnClickBtnClose(GameObject go)
     {
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);

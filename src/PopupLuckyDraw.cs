@@ -166,9 +166,9 @@ public class PopupLuckyDraw : Popup
         TimeSpan NowTime = new TimeSpan(UnbiasedTime.Instance.Now().Ticks);
         TimeSpan minTime = NowTime.Subtract(LocalTime);
         Debug.Log("CurrenTime:" + PlayerPrefsManager.LuckyDrawDate + "//LocalStateTime:" + UnbiasedTime.Instance.Now()+"SubDays:"+minTime);
-        // Days truncates, so the free spin returns only after at least two full days; a claimed
-        // free spin is otherwise kept active through DialButtonFreeActive.
-        if (minTime.Days > 1)
+        // Days truncates, so the free spin returns after one full day; a claimed free spin is
+        // otherwise kept active through DialButtonFreeActive.
+        if (minTime.Days >= 1)
         {
             Debug.Log("Day>1");
             PlayerPrefsManager.DialButtonFreeActive = true;
@@ -235,7 +235,7 @@ public class PopupLuckyDraw : Popup
         {
             var id = Singleton<OrnamentManager>.Instance.RandomCanUpgradeOrnament();
             // If no ornament can be upgraded the previous ID is kept, and the CanUpgrade check
-            // below then decides whether the HighCoin slot shows it.
+            // below then decides whether the HighCoin slot shows it or it is dropped.
             if (id > 0)
             {
                 PlayerPrefsManager.LastLotteryOrnamentID = id;
@@ -250,6 +250,8 @@ public class PopupLuckyDraw : Popup
         }
         if (!Singleton<OrnamentManager>.Instance.CanUpgrade(ornamentId))
         {
+            // The slot keeps its coins, so the result and the collect must give coins too.
+            PlayerPrefsManager.LastLotteryOrnamentID = 0;
             return;
         }
         var ornamentData = Singleton<OrnamentManager>.Instance.GetOrnament(ornamentId);
@@ -258,9 +260,8 @@ public class PopupLuckyDraw : Popup
     }
 
     /// <summary>
-    /// Update polls the persisted IsEnableRollDial flag, which OnShowDialVideoSuccess sets; the
-    /// flag is cleared only in the tween's completion, so a new DORotate is started every frame
-    /// until the first spin finishes.
+    /// Update polls the persisted IsEnableRollDial flag, which OnShowDialVideoSuccess sets, and
+    /// clears it as it starts the spin's one DORotate.
     /// </summary>
     void Update()
     {
@@ -283,6 +284,7 @@ public class PopupLuckyDraw : Popup
             return;
         }
 
+        PlayerPrefsManager.IsEnableRollDial = false;
         // FastBeyond360 keeps the full turns instead of taking the shortest path; OutQuad slows
         // the wheel toward the result over _duration seconds.
         DialGroup.transform.DORotate(new Vector3(0f, 0f, angle), _duration, RotateMode.FastBeyond360)
@@ -299,8 +301,6 @@ public class PopupLuckyDraw : Popup
                              PopupSpecialTutorial.Instance.ShowHand(ButtonDraw, new Vector3(0, -70, 0));
                          }
                      });
-
-                     PlayerPrefsManager.IsEnableRollDial = false;
                  });
     }
 
@@ -556,8 +556,9 @@ public class PopupLuckyDraw : Popup
                 _ClosePanel(); 
             }
         }
-        else if(clickObj.Equals(ButtonFree))
+        else if(clickObj.Equals(ButtonFree) && PlayerPrefsManager.LuckyDrawNumber == 0)
         {
+            // A drawn number waits for its collect, so the free spin is not drawn again.
             // Stamping the date when the free spin is used starts the daily wait in
             // CheckDailyFreeDial.
             PlayerPrefsManager.LuckyDrawDate = UnbiasedTime.Instance.Now();

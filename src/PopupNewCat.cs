@@ -18,7 +18,7 @@ public class PopupNewCat : Popup
     [SerializeField]
     private PopupLDShareImage _PopupShareImageScript;
     [SerializeField]
-    private Sprite[] SpriteTitle = new Sprite[7];
+    private Sprite[] SpriteTitle = new Sprite[8];
 
     int ID;
 
@@ -45,8 +45,7 @@ public class PopupNewCat : Popup
         }
         ImageCat.sprite = SingletonMono<AllCatSprite>.Instance.GetCatSprite(ID);
         TextName.text = CatManager.Instance.Name(ID, SceneManager.GetActiveScene().buildIndex);
-        // Picks the title sprite by language code, falling back to index 0. The IT branch reads
-        // index 7, the eighth element, while the serialized array is initialized with seven.
+        // Picks the title sprite by language code, falling back to index 0.
         switch (PlayerPrefsManager.NowLanguage)
         {
             case "EN":

@@ -39,7 +39,7 @@ public class PopupPhotoBook : Popup
         if (NowPage == 0)
         {
             ButtonBack.SetActive(false);
-            ButtonNext.SetActive(true);
+            ButtonNext.SetActive(NowPage < (SingletonMono<GameInfo>.Instance.GetGameMaxLevel() - 1) / 10);
         }
         SetPageData();
         if (PopupSpecialTutorial.Instance.isBookTutorialDoing) {
@@ -52,9 +52,9 @@ public class PopupPhotoBook : Popup
         if (gameObjectClcik.Equals(ButtonNext))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
-            // The last page index is maxLevel / 10 using integer division. For example, a max
-            // level of 25 gives pages 0 to 2.
-            if (NowPage >= SingletonMono<GameInfo>.Instance.GetGameMaxLevel() / 10)
+            // The last page index is (maxLevel - 1) / 10 using integer division. For example, a
+            // max level of 25 gives pages 0 to 2, and one of 30 as well.
+            if (NowPage >= (SingletonMono<GameInfo>.Instance.GetGameMaxLevel() - 1) / 10)
             {
                 return;
             }
@@ -64,7 +64,7 @@ public class PopupPhotoBook : Popup
                 ButtonBack.SetActive(true);
             }
 
-            if (NowPage >= SingletonMono<GameInfo>.Instance.GetGameMaxLevel() / 10)
+            if (NowPage >= (SingletonMono<GameInfo>.Instance.GetGameMaxLevel() - 1) / 10)
             {
                 ButtonNext.SetActive(false);
             }
@@ -103,9 +103,9 @@ public class PopupPhotoBook : Popup
     }
 
     /// <summary>
-    /// Slot i on page p shows item p*10+i+1. On the last page, slots from maxLevel % 10 onward are
-    /// hidden. Example: with a max level of 25 on page 2, slots 5 to 9 are hidden. This code
-    /// assumes PhotoElementList holds at least ten elements.
+    /// Slot i on page p shows item p*10+i+1. On the last page, slots from (maxLevel - 1) % 10 + 1
+    /// onward are hidden. Example: with a max level of 25 on page 2, slots 5 to 9 are hidden. This
+    /// code assumes PhotoElementList holds at least ten elements.
     /// </summary>
     private void SetPageData()
     {
@@ -113,10 +113,9 @@ public class PopupPhotoBook : Popup
         {
             PhotoElementList[i].SetElementData(NowPage * 10 + i + 1);
         }
-        int LastPageNum = SingletonMono<GameInfo>.Instance.GetGameMaxLevel() % 10;
-        // When the max level is a multiple of 10, the last page index has no items and every slot
-        // on that page is hidden.
-        if (LastPageNum < 10 && NowPage == SingletonMono<GameInfo>.Instance.GetGameMaxLevel() / 10)
+        int LastPageNum = (SingletonMono<GameInfo>.Instance.GetGameMaxLevel() - 1) % 10 + 1;
+        // When the max level is a multiple of 10, the last page is full and every slot shows.
+        if (LastPageNum < 10 && NowPage == (SingletonMono<GameInfo>.Instance.GetGameMaxLevel() - 1) / 10)
         {
             for (int i = LastPageNum; i < 10; i++)
             {

@@ -289,7 +289,7 @@ public class PopupShop : Popup
     public void SetVideoGiftStatus(int time)
     {
         TextTime.text = time > 0 ? SystemTools.TimeString(time) : string.Empty;
-        ImageClock.SetActive(time > 1 ? true : false);
+        ImageClock.SetActive(time > 0 ? true : false);
         ImageAd.SetActive(time > 0 ? true : false);
         if (time > 1800)
         {

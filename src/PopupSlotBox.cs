@@ -40,9 +40,9 @@ public class PopupSlotBox : Popup
     [SerializeField]
     private Image ImageTitle;
     [SerializeField]
-    private Sprite[] SpriteTitleSurprise = new Sprite[7];
+    private Sprite[] SpriteTitleSurprise = new Sprite[8];
     [SerializeField]
-    private Sprite[] SpriteTitleGift = new Sprite[7];
+    private Sprite[] SpriteTitleGift = new Sprite[8];
 
     private int BoxType = 0; //當前Box Type
     private int Stage = 0; //當前關卡

@@ -399,7 +399,8 @@ public class PopupUpgradeBox : Popup {
             catStand = SingletonMono<CatObjectGroup>.Instance.CatStandList[i];
             if (catStand.CatSit.childCount > 0) {
                 cat = catStand.CatSit.GetChild(0).GetComponent<Cat>();
-                if (cat != null && cat.Level > PlayerPrefsManager.MinLevel) {
+                // Only cats at the level the boost raised them to go back; higher ones were merged.
+                if (cat != null && cat.Level == PlayerPrefsManager.MinLevel + 1) {
                     cat.IAPDegradeCat();
                 }
                 cat = null;
@@ -523,9 +524,9 @@ public class PopupUpgradeBox : Popup {
         } else {
             TextFrom1_coin.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel).ToString());
             TextTo1_coin.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel + 1).ToString());
-            // Above the coin limit, the price and coin icon are hidden and the info text is shown
-            // in their place.
-            if (PlayerPrefsManager.MinLevel < limitedUpgradeLevel) {
+            // At the coin limit (as in CheckButtonCoinState), the price and coin icon are hidden and
+            // the info text is shown in their place.
+            if (PlayerPrefsManager.MinLevel < Mathf.Min(limitedUpgradeLevel, PlayerPrefsManager.MaxLevel)) {
                 TextCoinPrice1.text = SystemTools.ToUnitString(Singleton<LDPurchaseDataManager>.Instance.UpgradeBox(PlayerPrefsManager.MinLevel + 1, 1));
                 ImageCoin1.SetActive(true);
                 TextInfo.SetActive(false);
@@ -592,7 +593,7 @@ public class PopupUpgradeBox : Popup {
         } else {
             ImageVideoBadge2.color = Color.white;
         }
-        StartCoroutine(DoBadgeTweenScale(RectTransformBadge2));
+        StartCoroutine(DoBadgeTweenScale(ImageVideoBadge2.GetComponent<RectTransform>()));
         if (PlayerPrefsManager.SpawnTime <= 2) {
             ContenGroup2.SetActive(false);
         } else {

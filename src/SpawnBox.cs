@@ -106,6 +106,11 @@ public class SpawnBox : MonoBehaviour
         _UpdateBackground();
     }
 
+    void OnDestroy()
+    {
+        HBGManager.Instance.onStateUpdated -= Instance_onStateUpdated;
+    }
+
     void Instance_onStateUpdated()
     {
         _UpdateBackground();

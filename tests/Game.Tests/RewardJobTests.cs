@@ -12,20 +12,29 @@ public class RewardJobTests : PlayerGameTest
         // The wheel shows its coin prizes' amounts; the first spin, the daily free one, lands on the gold collar.
         Run("tap ButtonLuckyDraw", "wait 1");
         Assert.Contains("\"" + SystemTools.ToUnitString((int)(PlayerPrefsManager.MoneyEarn * 600)) + "\"", Host.Show());
-        Run("tap ButtonFree", "wait 9", "tap ButtonDraw", "wait 1");
+        Run("tap ButtonFree", "wait 8.2", "tap ButtonDraw", "wait 0.3");
         Assert.Equal(1, OrnamentManager.Instance.GetOwnedOrnament(100301).totalCount);
         float coins = GameInfo.Instance.Money;
-        Run("tap ButtonLuckyDraw", "wait 1", "tap ButtonDial", "wait 9", "tap ButtonDraw", "wait 1");
+        // The next spin's prize shows only once its own wheel has stopped.
+        Run("tap ButtonLuckyDraw", "tap ButtonDial", "wait 1");
+        Assert.DoesNotContain("ButtonDraw", Host.Show());
+        Run("wait 8", "tap ButtonDraw", "wait 1");
         // The seeded video spin lands on the middle coins: 600 s of earnings.
         Assert.True(GameInfo.Instance.Money > coins + 600 * GameInfo.Instance.MoneyEarn);
         Run("tap ButtonLuckyDraw", "wait 1");
         Assert.Contains("\"0:19:5", Host.Show());
-        // Two days on, in the same run, the free spin's prize is collected too (two of the boxes
-        // that came meanwhile merged, so a cat prize has a stand).
-        Run("tap PopupLuckyDraw/ButtonClose", "away 180000", "wait 1");
+        // A day on, in the same run, the free spin's prize is collected too (two of the boxes
+        // that came meanwhile merged, so a cat prize has a stand); tapping it again while the
+        // wheel turns draws nothing new.
+        Run("tap PopupLuckyDraw/ButtonClose", "away 90000", "wait 1");
         int[] boxes = Enumerable.Range(1, 12).Where(n => Host.BoxOn(n) != null).Take(2).ToArray();
         Run("open " + boxes[0], "open " + boxes[1], "drag " + boxes[0] + " " + boxes[1],
-            "tap ButtonLuckyDraw", "wait 1", "tap ButtonFree", "wait 9", "tap ButtonDraw", "wait 1");
+            "tap ButtonLuckyDraw", "wait 1", "tap ButtonFree", "wait 2");
+        int drawn = PlayerPrefsManager.LuckyDrawNumber;
+        Assert.NotEqual(0, drawn);
+        Run("tap ButtonFree");
+        Assert.Equal(drawn, PlayerPrefsManager.LuckyDrawNumber);
+        Run("wait 7", "tap ButtonDraw", "wait 1");
         Assert.Equal(0, PlayerPrefsManager.LuckyDrawNumber);
     }
 
