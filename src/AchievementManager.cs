@@ -33,7 +33,7 @@ public class AchievementManager : Singleton<AchievementManager>
         if (stage == 1)
         {
             if (!AchievementTable.ContainsKey(id)) return string.Empty;
-            return Singleton<LocaliztionManager>.Instance.LocaliztionText(AchievementTable[id].Name1);
+            return Singleton<LocalizationManager>.Instance.LocalizationText(AchievementTable[id].Name1);
         }
         return string.Empty;
     }
@@ -42,7 +42,7 @@ public class AchievementManager : Singleton<AchievementManager>
         if (stage == 1)
         {
             if (!AchievementTable.ContainsKey(id)) return string.Empty;
-            return Singleton<LocaliztionManager>.Instance.LocaliztionText(AchievementTable[id].Name2);
+            return Singleton<LocalizationManager>.Instance.LocalizationText(AchievementTable[id].Name2);
         }
         return string.Empty;
     }
@@ -51,7 +51,7 @@ public class AchievementManager : Singleton<AchievementManager>
         if (stage == 1)
         {
             if (!AchievementTable.ContainsKey(id)) return string.Empty;
-            return Singleton<LocaliztionManager>.Instance.LocaliztionText(AchievementTable[id].Name3);
+            return Singleton<LocalizationManager>.Instance.LocalizationText(AchievementTable[id].Name3);
         }
         return string.Empty;
     }
@@ -60,7 +60,7 @@ public class AchievementManager : Singleton<AchievementManager>
         if (stage == 1)
         {
             if (!AchievementTable.ContainsKey(id)) return string.Empty;
-            return Singleton<LocaliztionManager>.Instance.LocaliztionText(AchievementTable[id].Name4);
+            return Singleton<LocalizationManager>.Instance.LocalizationText(AchievementTable[id].Name4);
         }
         return string.Empty;
     }
@@ -69,7 +69,7 @@ public class AchievementManager : Singleton<AchievementManager>
         if (stage == 1)
         {
             if (!AchievementTable.ContainsKey(id)) return string.Empty;
-            return Singleton<LocaliztionManager>.Instance.LocaliztionText(AchievementTable[id].Info);
+            return Singleton<LocalizationManager>.Instance.LocalizationText(AchievementTable[id].Info);
         }
         return string.Empty;
 

@@ -81,7 +81,7 @@ public class Box : MonoBehaviour
         SingletonMono<CatObjectGroup>.Instance.SaveGroupState();
     }
 
-    public void IAPDegrateLevel()
+    public void IAPDegradeLevel()
     {
         SpawnLevel = PlayerPrefsManager.MinLevel;
         SingletonMono<CatObjectGroup>.Instance.SaveGroupState();

@@ -34,7 +34,7 @@ public class CatManager : Singleton<CatManager>
         if (stage == 1)
         {
             if (!CatTable.ContainsKey(id)) return string.Empty;
-            return Singleton<LocaliztionManager>.Instance.LocaliztionText(CatTable[id].Name);
+            return Singleton<LocalizationManager>.Instance.LocalizationText(CatTable[id].Name);
         }
         return string.Empty;
     }

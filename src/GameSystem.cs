@@ -373,7 +373,7 @@ public class GameSystem : SingletonMono<GameSystem>
         MathUpgradeSpawnTime();
         MathUpgradeSpawnVideoTime();
         MathLuckyDrawVideoTime();
-        MathShopDicountTime();
+        MathShopDiscountTime();
         MathShopDiscountVideoTime();
     }
     private void MathBackEarn()
@@ -663,13 +663,13 @@ public class GameSystem : SingletonMono<GameSystem>
         Debug.Log("RecoverUpgradeCatLevelTime:" + SystemTools.TimeString(UpgradeCatLevelTime));
     }
 
-    public void StartUpgradeCateLevelTime()
+    public void StartUpgradeCatLevelTime()
     {
         // The cat-level cooldown is 10 minutes, which is 600 seconds.
         UpgradeCatLevelTime = (int)TimeSpan.FromMinutes(10).TotalSeconds;
         StartCoroutine(RunUpgradeCatLevelTime());
     }
-    public void StopUpgradeCateLevelTime()
+    public void StopUpgradeCatLevelTime()
     {
         UpgradeCatLevelTime = 0;
         StopCoroutine(RunUpgradeCatLevelTime());
@@ -884,7 +884,7 @@ public class GameSystem : SingletonMono<GameSystem>
         ShopDiscountVideoTime = 0;
     }
 
-    private void MathShopDicountTime()
+    private void MathShopDiscountTime()
     {
         int timeSpan = (int)(new TimeSpan(UnbiasedTime.Instance.Now().Ticks - PlayerPrefsManager.LeaveTime.Ticks)).TotalSeconds;
         ShopDiscountTime -= timeSpan;

@@ -1,11 +1,11 @@
 /// <summary>
-/// Texts by string key from the same table as LocaliztionManager, with args filled in as
+/// Texts by string key from the same table as LocalizationManager, with args filled in as
 /// string.Format does.
 /// </summary>
 public class HLocalizationManager
 {
     public static string Localize(string key, params object[] args)
     {
-        return string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(key), args);
+        return string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(key), args);
     }
 }

@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class HPopup : Popup
 {
-    private string _poupName;
-    public string popupName { get { return _poupName; } }
+    private string _popupName;
+    public string popupName { get { return _popupName; } }
 
     void Awake()
     {
-        _poupName = this.gameObject.name;
+        _popupName = this.gameObject.name;
         SingletonMono<PopupManager>.Instance.RegisterHPopup(this);
     }
 

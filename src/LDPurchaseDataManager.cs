@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class LDPurchaseDataManager : Singleton<LDPurchaseDataManager>
 {
-    private Dictionary<int, PriceData> PurchasePirceDic = new Dictionary<int, PriceData>();
+    private Dictionary<int, PriceData> PurchasePriceDic = new Dictionary<int, PriceData>();
     public LDPurchaseDataManager()
     {
-        SetTable(1, out PurchasePirceDic);
+        SetTable(1, out PurchasePriceDic);
     }
     private void SetTable(int stage, out Dictionary<int, PriceData> table)
     {
@@ -36,9 +36,9 @@ public class LDPurchaseDataManager : Singleton<LDPurchaseDataManager>
         // Only stage 1 is loaded, so any other stage or unknown level yields 0.
         if (stage == 1)
         {
-            if (!PurchasePirceDic.ContainsKey(level))
+            if (!PurchasePriceDic.ContainsKey(level))
                 return 0;
-            return PurchasePirceDic[level].UpgradeBox;
+            return PurchasePriceDic[level].UpgradeBox;
         }
         else return 0;
     }
@@ -46,9 +46,9 @@ public class LDPurchaseDataManager : Singleton<LDPurchaseDataManager>
     {
         if (stage == 1)
         {
-            if (!PurchasePirceDic.ContainsKey(level))
+            if (!PurchasePriceDic.ContainsKey(level))
                 return 0;
-            return PurchasePirceDic[level].SpawnTime;
+            return PurchasePriceDic[level].SpawnTime;
         }
         else return 0;
     }

@@ -91,8 +91,8 @@ public class ObserverBuyCatTimes : Observer
 
     public override void Update()
     {
-        CheckFinish(2, SubjectAchievement.BuyCatsTimes);
-        PopupAchievement.SetElementData(2, SubjectAchievement.BuyCatsTimes);
+        CheckFinish(2, SubjectAchievement.BuyCatTimes);
+        PopupAchievement.SetElementData(2, SubjectAchievement.BuyCatTimes);
     }
 }
 

@@ -123,7 +123,7 @@ public class OrnamentManager : Singleton<OrnamentManager>
         return ids[UnityEngine.Random.Range(0, ids.Count)];
     }
 
-    public void RecevieOrnament(int id, int count)
+    public void ReceiveOrnament(int id, int count)
     {
         var owned = GetOwnedOrnament(id);
         if (owned == null)

@@ -73,7 +73,7 @@ public class PageClick : SingletonMono<PageClick>
     private Sprite[] SpriteButtonDoubleMoney = new Sprite[4];
 
     private Vector3 albumOriginalPos;
-    private Vector3 doubleMoneyOrignialPos;
+    private Vector3 doubleMoneyOriginalPos;
 
     /// <summary>
     /// Handlers are attached once here, so this object must not be enabled twice without unhooking
@@ -98,7 +98,7 @@ public class PageClick : SingletonMono<PageClick>
         // Captured before ChangeDoubleEarnButtonState runs, because that method may move the album
         // button into the double-money slot.
         albumOriginalPos = ButtonAlbum.transform.localPosition;
-        doubleMoneyOrignialPos = ButtonDoubleMoney.transform.localPosition;
+        doubleMoneyOriginalPos = ButtonDoubleMoney.transform.localPosition;
 
         ChangeDoubleEarnButtonState();
         ChangeBBSButtonState();
@@ -313,11 +313,11 @@ public class PageClick : SingletonMono<PageClick>
     /// <summary>
     /// Index 0 is the unlocked sprite, index 1 the locked one.
     /// </summary>
-    public void ChangeShopState(bool unlcok)
+    public void ChangeShopState(bool unlocked)
     {
-        ButtonShopScript.enabled = unlcok;
-        ImageButtonShop.raycastTarget = unlcok;
-        ImageButtonShop.sprite = SpriteButtonShop[(unlcok) ? 0 : 1];
+        ButtonShopScript.enabled = unlocked;
+        ImageButtonShop.raycastTarget = unlocked;
+        ImageButtonShop.sprite = SpriteButtonShop[(unlocked) ? 0 : 1];
     }
 
     /// <summary>
@@ -334,7 +334,7 @@ public class PageClick : SingletonMono<PageClick>
         ButtonDoubleMoney.SetActive(ready);
 
         // With no ad, the album takes the double-money button's place so no gap is left.
-        ButtonAlbum.transform.localPosition = ready ? albumOriginalPos : doubleMoneyOrignialPos;
+        ButtonAlbum.transform.localPosition = ready ? albumOriginalPos : doubleMoneyOriginalPos;
     }
 
     private void ChangeBBSButtonState()

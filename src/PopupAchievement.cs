@@ -58,7 +58,7 @@ public class PopupAchievement : Popup
     {
         SubjectAchievement.TapBox = PlayerPrefsManager.TapBox;
         SubjectAchievement.ReachLevel = PlayerPrefsManager.Level;
-        SubjectAchievement.BuyCatsTimes = PlayerPrefsManager.BuyCatTimes;
+        SubjectAchievement.BuyCatTimes = PlayerPrefsManager.BuyCatTimes;
         SubjectAchievement.OpenBoxes = PlayerPrefsManager.OpenBoxes;
         SubjectAchievement.FuseTimes = PlayerPrefsManager.FuseTimes;
         SubjectAchievement.ReachCatLevel = PlayerPrefsManager.MaxLevel;
@@ -82,7 +82,7 @@ public class PopupAchievement : Popup
     public void AddBuyCatTimes()
     {
         PlayerPrefsManager.BuyCatTimes++;
-        SubjectAchievement.BuyCatsTimes = PlayerPrefsManager.BuyCatTimes;
+        SubjectAchievement.BuyCatTimes = PlayerPrefsManager.BuyCatTimes;
         SubjectAchievement.Notify(2);
     }
 
@@ -178,7 +178,7 @@ public class PopupAchievement : Popup
             return;
         }
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Confetti);
-        Singleton<OrnamentManager>.Instance.RecevieOrnament(award, 1);
+        Singleton<OrnamentManager>.Instance.ReceiveOrnament(award, 1);
         PlayerPrefsManager.AchievementGetState = achievementGetState;
         // Runs the row's observer again, which refills the row from the saved states.
         SubjectAchievement.Notify(index);

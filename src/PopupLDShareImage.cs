@@ -86,7 +86,7 @@ public class PopupLDShareImage : Popup
     /// <summary>
     /// Album card: the cat sprite and the name for the current scene index, plus a random caption.
     /// </summary>
-    public void ShowShareImageAblum(int id)
+    public void ShowShareImageAlbum(int id)
     {
         HideCurrentImage();
 
@@ -118,7 +118,7 @@ public class PopupLDShareImage : Popup
     /// <summary>
     /// Unlock card, filled the same way as the album card.
     /// </summary>
-    public void ShowSHareImageUnlock(int id)
+    public void ShowShareImageUnlock(int id)
     {
         HideCurrentImage();
 

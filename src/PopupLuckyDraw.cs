@@ -41,10 +41,10 @@ public class PopupLuckyDraw : Popup
     public Image ImageDialAd;
     public Image ImageButtonFree;
 
-    private bool isOrignialAngle;
+    private bool isOriginalAngle;
     private bool isClicked;
 
-    private Vector3 LightRoate;
+    private Vector3 LightRotate;
 
     private Vector3 RotateAngle1;
     private Vector3 RotateAngle2;
@@ -476,8 +476,8 @@ public class PopupLuckyDraw : Popup
     void DoLightRotate()
     {
         // Alternates the light between 30 and 0 degrees on each 0.3 second tick.
-        ImageLight.transform.eulerAngles = isOrignialAngle ? RotateAngle1 : RotateAngle2;
-        isOrignialAngle = !isOrignialAngle;
+        ImageLight.transform.eulerAngles = isOriginalAngle ? RotateAngle1 : RotateAngle2;
+        isOriginalAngle = !isOriginalAngle;
     }
     /// <summary>
     /// 停止射灯旋转
@@ -608,7 +608,7 @@ public class PopupLuckyDraw : Popup
     }
 
     private void _GetRewardOrnament(){
-        Singleton<OrnamentManager>.Instance.RecevieOrnament(PlayerPrefsManager.LastLotteryOrnamentID, 1);
+        Singleton<OrnamentManager>.Instance.ReceiveOrnament(PlayerPrefsManager.LastLotteryOrnamentID, 1);
         _GetRewardSuccess();
     }
 

@@ -118,7 +118,7 @@ public class PopupNewCat : Popup
             }
             // The share image is shown before the capture, so that image is what gets
             // photographed.
-            _PopupShareImageScript.ShowSHareImageUnlock(ID);
+            _PopupShareImageScript.ShowShareImageUnlock(ID);
             ScreenCapture.CaptureScreenshot("ScreenShot.png");
             StartCoroutine(WaitScreenShot());
         }

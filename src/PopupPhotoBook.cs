@@ -47,9 +47,9 @@ public class PopupPhotoBook : Popup
         }
     }
 
-    private void OnClickEvent(GameObject gameObjectClcik)
+    private void OnClickEvent(GameObject gameObjectClick)
     {
-        if (gameObjectClcik.Equals(ButtonNext))
+        if (gameObjectClick.Equals(ButtonNext))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
             // The last page index is (maxLevel - 1) / 10 using integer division. For example, a
@@ -70,7 +70,7 @@ public class PopupPhotoBook : Popup
             }
             SetPageData();
         }
-        else if (gameObjectClcik.Equals(ButtonBack))
+        else if (gameObjectClick.Equals(ButtonBack))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
             if (NowPage <= 0)
@@ -89,12 +89,12 @@ public class PopupPhotoBook : Popup
             }
             SetPageData();
         }
-        else if (gameObjectClcik.Equals(CloseButton))
+        else if (gameObjectClick.Equals(CloseButton))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
             _ClosePanel();
         }
-        else if (gameObjectClcik.Equals(AchievementButton))
+        else if (gameObjectClick.Equals(AchievementButton))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
             _ClosePanel();

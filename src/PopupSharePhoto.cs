@@ -53,7 +53,7 @@ public class PopupSharePhoto : Popup
             {
                 File.Delete(Application.persistentDataPath + "/ScreenShot.png");
             }
-            _PopupShareImageScript.ShowShareImageAblum(ID);
+            _PopupShareImageScript.ShowShareImageAlbum(ID);
             ScreenCapture.CaptureScreenshot("ScreenShot.png");
             StartCoroutine(WaitScreenShot());
         }

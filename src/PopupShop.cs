@@ -72,7 +72,7 @@ public class PopupShop : Popup
     /// Next row that the parameterless UnlockShopElement opens; it starts at 1 because row 0 is
     /// handled separately through MinLevel.
     /// </summary>
-    private int UnlcokIndex = 1;
+    private int UnlockIndex = 1;
 
     private string StringSpeedUp = "加速打开";
     private string StringOpenNow = "立即打开";
@@ -104,8 +104,8 @@ public class PopupShop : Popup
         AddClickEvent(ButtonDiscount.gameObject, OnClickEvent);
 
         SpawnShopElement();
-        SetShpElementData();
-        CheckLevelUnlcok();
+        SetShopElementData();
+        CheckLevelUnlock();
     }
 
     void AddWhiteCat()
@@ -137,7 +137,7 @@ public class PopupShop : Popup
         ShopElementGameObject.SetActive(false);
     }
 
-    private void SetShpElementData() 
+    private void SetShopElementData() 
     {
         // Pads the saved buy counts with zeros so every row has an entry, e.g. 3 saved counts and
         // 10 rows give 10 entries, the last 7 being zero.
@@ -171,7 +171,7 @@ public class PopupShop : Popup
         }
     }
 
-    void CheckLevelUnlcok()
+    void CheckLevelUnlock()
     {
         if (PlayerPrefsManager.MaxLevel < 5)
         {
@@ -195,13 +195,13 @@ public class PopupShop : Popup
     void UnlockShopElement()
     {
         // Each call opens the next row, so calling it twice for one level would open two rows.
-        ShopElementList[UnlcokIndex].SetShopState(ShopElementState.CanBuy);
-        UnlcokIndex++;
+        ShopElementList[UnlockIndex].SetShopState(ShopElementState.CanBuy);
+        UnlockIndex++;
     }
 
     /// <summary>
     /// Rebuilds the unlock state from scratch for the given level, using the same skip rule as
-    /// CheckLevelUnlcok, but keeps its own counter, leaving UnlcokIndex unchanged.
+    /// CheckLevelUnlock, but keeps its own counter, leaving UnlockIndex unchanged.
     /// </summary>
     public void UnlockShopElement(int level)
     {

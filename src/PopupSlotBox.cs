@@ -284,10 +284,10 @@ public class PopupSlotBox : Popup
     /// <summary>動畫跑的時候-關閉按鈕</summary>
     private void SlotActive(bool isActive)
     {
-        TextAsk.text = (isActive ? string.Empty : Singleton<LocaliztionManager>.Instance.LocaliztionText(1200012));
+        TextAsk.text = (isActive ? string.Empty : Singleton<LocalizationManager>.Instance.LocalizationText(1200012));
         // While spinning, a placeholder text is shown instead of the real name, so the result
         // isn't revealed early.
-        TextCatName.text = (isActive ? Singleton<LocaliztionManager>.Instance.LocaliztionText(1200011) : Singleton<CatManager>.Instance.Name(Level, SceneManager.GetActiveScene().buildIndex));
+        TextCatName.text = (isActive ? Singleton<LocalizationManager>.Instance.LocalizationText(1200011) : Singleton<CatManager>.Instance.Name(Level, SceneManager.GetActiveScene().buildIndex));
 
         ButtonXRectTransform.anchoredPosition = (isActive ? Vector2.right * 10000 : Vector2.right * 340 + Vector2.up * 620);
         ButtonUpgradeRectTransform.anchoredPosition = (isActive ? Vector2.right * 10000 : Vector2.up * -455);
@@ -302,7 +302,7 @@ public class PopupSlotBox : Popup
     /// </summary>
     private void CheckHaveUpgrade(bool canUpgrade)
     {
-        TextAsk.text = (canUpgrade ? Singleton<LocaliztionManager>.Instance.LocaliztionText(1200012) : string.Empty);
+        TextAsk.text = (canUpgrade ? Singleton<LocalizationManager>.Instance.LocalizationText(1200012) : string.Empty);
         ButtonUpgradeRectTransform.anchoredPosition = (canUpgrade ? Vector2.up * -455 : Vector2.right * 10000);
         CanUpgrade = false;
     }

@@ -111,7 +111,7 @@ public class PopupTutorial : Popup
     public void ShowTutorialStep1()
     {
         Step = 1;
-        TextInfo.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200018);
+        TextInfo.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200018);
         ImageBackStackRectTransform.anchoredPosition = Vector2.zero;
         ImageTutorialBackRectTransform.anchoredPosition = Vector2.right * 10000;
         ButtonNextRectTransform.anchoredPosition = Vector2.right * 0 + Vector2.up * -575;
@@ -138,7 +138,7 @@ public class PopupTutorial : Popup
         //第二步隱藏，避免行為導致重置
         PlayerPrefsManager.IsRunTutorial = false;
 
-        TextInfo.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200019);
+        TextInfo.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200019);
         ImageBackStackRectTransform.anchoredPosition = Vector2.right * 10000;
         ImageTutorialBackRectTransform.anchoredPosition = Vector2.zero;
         ImageTutorialBack.sprite = (Proportion < 2 ? SpriteTutorialBack[0] : SpriteTutorialBackX[0]);
@@ -157,7 +157,7 @@ public class PopupTutorial : Popup
         //第三步隱藏，避免行為導致重置
         PlayerPrefsManager.IsRunTutorial = false;
 
-        TextInfo.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200020);
+        TextInfo.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200020);
         ImageBackStackRectTransform.anchoredPosition = Vector2.right * 10000;
         ImageTutorialBackRectTransform.anchoredPosition = Vector2.zero;
         ImageTutorialBack.sprite = (Proportion < 2 ? SpriteTutorialBack[1] : SpriteTutorialBackX[1]);
@@ -176,7 +176,7 @@ public class PopupTutorial : Popup
         //第四步隱藏，避免行為導致重置
         PlayerPrefsManager.IsRunTutorial = false;
 
-        TextInfo.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200021);
+        TextInfo.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200021);
         ImageBackStackRectTransform.anchoredPosition = Vector2.right * 10000;
         ImageTutorialBackRectTransform.anchoredPosition = Vector2.zero;
         ImageTutorialBack.sprite = (Proportion < 2 ? SpriteTutorialBack[2] : SpriteTutorialBackX[2]);
@@ -194,7 +194,7 @@ public class PopupTutorial : Popup
     public void ShowTutorialStep5()
     {
         Step = 5;
-        TextInfo.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200022);
+        TextInfo.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200022);
         ImageBackStackRectTransform.anchoredPosition = Vector2.right * 10000;
         ImageTutorialBackRectTransform.anchoredPosition = Vector2.zero;
         ImageTutorialBack.sprite = (Proportion < 2 ? SpriteTutorialBack[3] : SpriteTutorialBackX[3]);
@@ -222,9 +222,9 @@ public class PopupTutorial : Popup
         MoveOutScreen();
     }
 
-    private void Step1Click(GameObject gameObjectClcik)
+    private void Step1Click(GameObject gameObjectClick)
     {
-        if (gameObjectClcik.Equals(ButtonNext))
+        if (gameObjectClick.Equals(ButtonNext))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
 
@@ -239,9 +239,9 @@ public class PopupTutorial : Popup
         }
     }
 
-    private void Step2Click(GameObject gameObjectClcik)
+    private void Step2Click(GameObject gameObjectClick)
     {
-        if (gameObjectClcik.Equals(ImageClickStep2))
+        if (gameObjectClick.Equals(ImageClickStep2))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.OpenBox);
 
@@ -256,9 +256,9 @@ public class PopupTutorial : Popup
         }
     }
 
-    private void Step3Click(GameObject gameObjectClcik)
+    private void Step3Click(GameObject gameObjectClick)
     {
-        if (gameObjectClcik.Equals(ImageClickStep3))
+        if (gameObjectClick.Equals(ImageClickStep3))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.OpenBox);
 
@@ -269,9 +269,9 @@ public class PopupTutorial : Popup
         }
     }
 
-    private void Step5Click(GameObject gameObjectClcik)
+    private void Step5Click(GameObject gameObjectClick)
     {
-        if (gameObjectClcik.Equals(ImageClickStep5))
+        if (gameObjectClick.Equals(ImageClickStep5))
         {
             SingletonMono<MusicManager>.Instance.PlaySound(SoundName.TapBox);
 

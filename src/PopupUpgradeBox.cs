@@ -117,7 +117,7 @@ public class PopupUpgradeBox : Popup {
         } else {
             this.ImageVideoBadge2.color = Color.white;
         }
-        TextContent_video.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200023);
+        TextContent_video.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200023);
     }
 
     // Function: ButtonEvent
@@ -282,7 +282,7 @@ public class PopupUpgradeBox : Popup {
         UpgradeCatLevel_Video();
         // The level was already raised by UpgradeCatLevel_Video. This only starts the countdown
         // that later calls OnUpgradeCatTimeFinish.
-        SingletonMono<GameSystem>.Instance.StartUpgradeCateLevelTime();
+        SingletonMono<GameSystem>.Instance.StartUpgradeCatLevelTime();
     }
 
     // 升级倒计时结束执行
@@ -334,7 +334,7 @@ public class PopupUpgradeBox : Popup {
         CheckBoxLevel_Video();
         //检查视频升级猫咪倒计时的状态
         if (SingletonMono<GameSystem>.Instance.UpgradeCatLevelTime > 0) {
-            SingletonMono<GameSystem>.Instance.StopUpgradeCateLevelTime();
+            SingletonMono<GameSystem>.Instance.StopUpgradeCatLevelTime();
             SingletonMono<GameSystem>.Instance.StartUpgradeCatLevelVideoTime();
         }
         // Clears any video cooldown, so after a purchase neither the boost timer nor the cooldown
@@ -407,7 +407,7 @@ public class PopupUpgradeBox : Popup {
             } else if (catStand.BoxSit.childCount > 0) {
                 box = catStand.BoxSit.GetChild(0).GetComponent<Box>();
                 if (box != null && box.SpawnLevel > PlayerPrefsManager.MinLevel) {
-                    box.IAPDegrateLevel();
+                    box.IAPDegradeLevel();
                 }
                 box = null;
             }
@@ -469,7 +469,7 @@ public class PopupUpgradeBox : Popup {
     private void CheckBoxLevel() {
         // Level 1 shows no number in the title, only an empty colored span.
         string ChannelDetail = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
-        TextTitle1.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
+        TextTitle1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
         if (PlayerPrefsManager.MinLevel >= 10) {
             // At level 10 and above, the buy button and arrow are moved far off screen instead of
             // being deactivated, and the texts are cleared.
@@ -479,8 +479,8 @@ public class PopupUpgradeBox : Popup {
             TextTo1.text = string.Empty;
             TextPrice1.text = string.Empty;
         } else {
-            TextFrom1.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel).ToString());
-            TextTo1.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel + 1).ToString());
+            TextFrom1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200003), (PlayerPrefsManager.MinLevel).ToString());
+            TextTo1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200003), (PlayerPrefsManager.MinLevel + 1).ToString());
             // The product id is "ccbox" plus the current level, with a "b" suffix outside build
             // index 1. For example, level 3 in scene 2 gives "ccbox3b".
             TextPrice1.text = PurchaserManagerScript.Prironor_ProductPrice("ccbox" + PlayerPrefsManager.MinLevel.ToString() + (Stage == 1 ? string.Empty : "b"));
@@ -499,12 +499,12 @@ public class PopupUpgradeBox : Popup {
 
     private void CheckBoxLevel_Video() {
         string ChannelDetail = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
-        TextTitle1.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
+        TextTitle1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
         if (PlayerPrefsManager.MinLevel >= 10) {
             ContenGroup1.SetActive(false);
         } else {
-            TextFrom_video.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel).ToString());
-            TextTo_video.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel + 1).ToString());
+            TextFrom_video.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200003), (PlayerPrefsManager.MinLevel).ToString());
+            TextTo_video.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200003), (PlayerPrefsManager.MinLevel + 1).ToString());
         }
         ImageVideoBadge1.sprite = SpriteBadge[PlayerPrefsManager.MinLevel - 1];
         if (ImageVideoBadge1.sprite == null) {
@@ -518,12 +518,12 @@ public class PopupUpgradeBox : Popup {
     // 金币面板的等级检测
     private void CheckBoxLevel_Coin() {
         string ChannelDetail = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
-        TextTitleCoin1.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
+        TextTitleCoin1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
         if (PlayerPrefsManager.MinLevel >= 10) {
             CoinConten1.SetActive(false);
         } else {
-            TextFrom1_coin.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel).ToString());
-            TextTo1_coin.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200003), (PlayerPrefsManager.MinLevel + 1).ToString());
+            TextFrom1_coin.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200003), (PlayerPrefsManager.MinLevel).ToString());
+            TextTo1_coin.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200003), (PlayerPrefsManager.MinLevel + 1).ToString());
             // At the coin limit (as in CheckButtonCoinState), the price and coin icon are hidden and
             // the info text is shown in their place.
             if (PlayerPrefsManager.MinLevel < Mathf.Min(limitedUpgradeLevel, PlayerPrefsManager.MaxLevel)) {
@@ -561,14 +561,14 @@ public class PopupUpgradeBox : Popup {
             ImageBadge2.color = Color.white;
         }
         StartCoroutine(DoBadgeTweenScale(RectTransformBadge2));
-        TextTitle2.text = string.Format(Singleton<LocaliztionManager>.Instance.LocaliztionText(1200002), "<color=#ff0000>" + ChannelDetail + "</color>");
+        TextTitle2.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200002), "<color=#ff0000>" + ChannelDetail + "</color>");
         // At 2 seconds there is no further tier to sell, so the buy button is moved off screen.
         if (PlayerPrefsManager.SpawnTime <= 2) {
             RectTransformButtonBuy2.anchoredPosition = Vector2.right * 10000;
             TextContent2.text = string.Empty;
             TextPrice2.text = string.Empty;
         } else {
-            TextContent2.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200023);
+            TextContent2.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200023);
             string ProductId = string.Empty;
             switch (PlayerPrefsManager.SpawnTime) {
                 case 10: ProductId = "1"; break;
@@ -597,7 +597,7 @@ public class PopupUpgradeBox : Popup {
         if (PlayerPrefsManager.SpawnTime <= 2) {
             ContenGroup2.SetActive(false);
         } else {
-            TextContent_video.text = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200023);
+            TextContent_video.text = Singleton<LocalizationManager>.Instance.LocalizationText(1200023);
         }
     }
 

@@ -50,12 +50,12 @@ public class PrironorSDKController : MonoBehaviour
     /// <summary>
     /// 初始化sdk
     /// </summary>
-    /// <param name="reqDelegat">Req delegat.</param>
-    public void InitPrironorSDK(RequestDelegate reqDelegat)
+    /// <param name="reqDelegate">Req delegat.</param>
+    public void InitPrironorSDK(RequestDelegate reqDelegate)
     {
         // Registers the delegate under a fresh key; the native side must echo that key in its
         // reply.
-        string key = GetDelegateKey(reqDelegat);
+        string key = GetDelegateKey(reqDelegate);
         PrironorSDKForAndroid.GetInstance().InitSDK(key);
     }
 
@@ -83,11 +83,11 @@ public class PrironorSDKController : MonoBehaviour
 
     }
 
-    public string GetProductPrice(string produceId)
+    public string GetProductPrice(string productId)
     {
-        if (productPriceDic.ContainsKey(produceId))
+        if (productPriceDic.ContainsKey(productId))
         {
-            return productPriceDic[produceId];
+            return productPriceDic[productId];
         }
         // Products with no price from onGetProductInfo show "buy".
         return "buy";

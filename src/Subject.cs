@@ -41,7 +41,7 @@ public class SubjectAchievement : Subject
     public int ReachLevel = 1;
     public int ReachCatLevel = 1;
     public int TapBox;
-    public int BuyCatsTimes;
+    public int BuyCatTimes;
     public int OpenBoxes;
     public int FuseTimes;
 }

@@ -66,20 +66,20 @@ public class SystemTools
     public static string TimeString(int totalSecond)
     {
         int hour = totalSecond / 3600;
-        int minite = (totalSecond - hour * 60 * 60) / 60; //计算分钟    
-        int second = totalSecond - hour * 60 * 60 - minite * 60;
-        string strMinite = minite < 10 ? "0" + minite.ToString() : minite.ToString();
+        int minute = (totalSecond - hour * 60 * 60) / 60; //计算分钟    
+        int second = totalSecond - hour * 60 * 60 - minute * 60;
+        string strMinute = minute < 10 ? "0" + minute.ToString() : minute.ToString();
         string strSecond = second < 10 ? "0" + second.ToString() : second.ToString();
-        return string.Format("{0}:{1}:{2}", hour.ToString(), strMinite, strSecond);
+        return string.Format("{0}:{1}:{2}", hour.ToString(), strMinute, strSecond);
     }
 
     public static string TimeStringNoHour(int totalSecond)
     {
-        int minite = totalSecond / 60; //计算分钟    
+        int minute = totalSecond / 60; //计算分钟    
         int second = totalSecond % 60;
-        string strMinite = minite < 10 ? "0" + minite.ToString() : minite.ToString();
+        string strMinute = minute < 10 ? "0" + minute.ToString() : minute.ToString();
         string strSecond = second < 10 ? "0" + second.ToString() : second.ToString();
-        return string.Format("{0}:{1}", strMinite, strSecond);
+        return string.Format("{0}:{1}", strMinute, strSecond);
     }
 
     public static string ColorToHex(Color color)

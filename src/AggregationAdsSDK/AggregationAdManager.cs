@@ -8,7 +8,7 @@ namespace AggregationAdsSDK
 /// </summary>
 public class AggregationAdManager : MonoBehaviour
 {
-	public delegate void VideoAdListener(string msg,string blokId);
+	public delegate void VideoAdListener(string msg,string blockId);
 	private static AggregationAdManager _instance;
 	private static VideoAdListener videoAdListener = null;
 
@@ -39,7 +39,7 @@ public class AggregationAdManager : MonoBehaviour
 	/// 添加视频广告播放回调监听
 	/// </summary>
 	/// <param name="listener">Listener.</param>
-	public static void SetVideoAdLisetner(VideoAdListener listener)
+	public static void SetVideoAdListener(VideoAdListener listener)
 	{
 		// The receiver is created before the listener is stored, so a listener can't be set
 		// without a target for the callbacks.

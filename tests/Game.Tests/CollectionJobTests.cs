@@ -38,7 +38,7 @@ public class CollectionJobTests : PlayerGameTest
     public void OrnamentBookListsTheOrnamentsAndOpensAnOrnamentsPage()
     {
         FinishTutorial();
-        OrnamentManager.Instance.RecevieOrnament(100101, 2);
+        OrnamentManager.Instance.ReceiveOrnament(100101, 2);
         Run("tap ButtonAlbum", "tap _btnOrnamentTag", "wait 1");
         string book = Host.Show();
         Assert.Contains("\"小铃铛\" \"已收集 2 个\"", book);

@@ -53,18 +53,18 @@ public class CollectionRuleTests : PlayerGameTest
         OrnamentManager ornaments = OrnamentManager.Instance;
         Assert.False(ornaments.CanUpgrade(100103));
         // A common ornament has five levels (1 + 2 + 3 + 4 + 5 copies), a rare one three (1 + 2 + 3).
-        ornaments.RecevieOrnament(100101, 14);
+        ornaments.ReceiveOrnament(100101, 14);
         Assert.True(ornaments.CanUpgrade(100101));
-        ornaments.RecevieOrnament(100101, 1);
+        ornaments.ReceiveOrnament(100101, 1);
         Assert.False(ornaments.CanUpgrade(100101));
         Assert.Equal(100102, ornaments.RandomCanUpgradeOrnament());
-        ornaments.RecevieOrnament(100102, 15);
+        ornaments.ReceiveOrnament(100102, 15);
         Assert.False(ornaments.IsCanUpgradeOrnaments());
         Assert.Equal(0, ornaments.RandomCanUpgradeOrnament());
         PlayerPrefsManager.MaxLevel = 6;
-        ornaments.RecevieOrnament(100301, 5);
+        ornaments.ReceiveOrnament(100301, 5);
         Assert.True(ornaments.CanUpgrade(100301));
-        ornaments.RecevieOrnament(100301, 1);
+        ornaments.ReceiveOrnament(100301, 1);
         Assert.False(ornaments.CanUpgrade(100301));
         // A locked ornament's row does not open its page.
         Run("tap ButtonAlbum", "tap _btnOrnamentTag", "tap Ornament100201");

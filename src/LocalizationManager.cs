@@ -6,7 +6,7 @@ using UnityEngine;
 /// Texts of the game by key, loaded once from Table/Localization. Numeric ids are keys written as
 /// numbers; an unknown key gives an empty string.
 /// </summary>
-public class LocaliztionManager : Singleton<LocaliztionManager>
+public class LocalizationManager : Singleton<LocalizationManager>
 {
     [Serializable]
     private class LocalizationData
@@ -23,7 +23,7 @@ public class LocaliztionManager : Singleton<LocaliztionManager>
 
     private Dictionary<string, string> LocalizationTable = new Dictionary<string, string>();
 
-    public LocaliztionManager()
+    public LocalizationManager()
     {
         TextAsset textAsset = Resources.Load("Table/Localization") as TextAsset;
         if (textAsset != null)
@@ -36,12 +36,12 @@ public class LocaliztionManager : Singleton<LocaliztionManager>
         }
     }
 
-    public string LocaliztionText(int id)
+    public string LocalizationText(int id)
     {
-        return LocaliztionText(id.ToString());
+        return LocalizationText(id.ToString());
     }
 
-    public string LocaliztionText(string key)
+    public string LocalizationText(string key)
     {
         if (!LocalizationTable.ContainsKey(key)) return string.Empty;
         return LocalizationTable[key];
