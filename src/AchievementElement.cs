@@ -65,7 +65,7 @@ public class AchievementElement : MonoBehaviour
         string text = string.Empty;
         // Indices are zero-based here, but the AchievementManager lookups take a one-based id, so
         // index 0 is looked up as 1.
-        int id2 = id + 1;
+        int tableId = id + 1;
         // An id past the end of the saved state list leaves the row as it was.
         if (PlayerPrefsManager.AchievementGetState.Count - 1 < id)
         {
@@ -84,29 +84,29 @@ public class AchievementElement : MonoBehaviour
         {
             AwardShow(false);
             ButtonReward.SetActive(true);
-            int award = Singleton<AchievementManager>.Instance.Award4(id2, buildIndex);
+            int award = Singleton<AchievementManager>.Instance.Award4(tableId, buildIndex);
             string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
             _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[2];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name4(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times4(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times4(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times4(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name4(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex));
         }
         if (PlayerPrefsManager.AchievementGetState[id].Get4 == 1)
         {
             AwardShow(true);
             ButtonReward.SetActive(true);
-            int award2 = Singleton<AchievementManager>.Instance.Award4(id2, buildIndex);
-            string icon2 = Singleton<OrnamentManager>.Instance.GetOrnament(award2).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon2);
+            int award = Singleton<AchievementManager>.Instance.Award4(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[3];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name4(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times4(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times4(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times4(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name4(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex));
         }
         // State 2 hides the reward button; states 0 and 1 keep it visible, and only state 1 makes
         // it clickable.
@@ -114,101 +114,101 @@ public class AchievementElement : MonoBehaviour
         {
             AwardShow(false);
             ButtonReward.SetActive(false);
-            int award3 = Singleton<AchievementManager>.Instance.Award4(id2, buildIndex);
-            string icon3 = Singleton<OrnamentManager>.Instance.GetOrnament(award3).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon3);
+            int award = Singleton<AchievementManager>.Instance.Award4(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[3];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name4(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times4(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times4(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times4(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name4(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times4(tableId, buildIndex));
         }
         if (PlayerPrefsManager.AchievementGetState[id].Get3 == 0)
         {
             AwardShow(false);
             ButtonReward.SetActive(true);
-            int award4 = Singleton<AchievementManager>.Instance.Award3(id2, buildIndex);
-            string icon4 = Singleton<OrnamentManager>.Instance.GetOrnament(award4).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon4);
+            int award = Singleton<AchievementManager>.Instance.Award3(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[1];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name3(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times3(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times3(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times3(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name3(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times3(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times3(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times3(tableId, buildIndex));
         }
         if (PlayerPrefsManager.AchievementGetState[id].Get3 == 1)
         {
             AwardShow(true);
             ButtonReward.SetActive(true);
-            int award5 = Singleton<AchievementManager>.Instance.Award3(id2, buildIndex);
-            string icon5 = Singleton<OrnamentManager>.Instance.GetOrnament(award5).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon5);
+            int award = Singleton<AchievementManager>.Instance.Award3(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[2];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name3(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times3(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times3(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times3(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name3(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times3(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times3(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times3(tableId, buildIndex));
         }
         if (PlayerPrefsManager.AchievementGetState[id].Get2 == 0)
         {
             AwardShow(false);
             ButtonReward.SetActive(true);
-            int award6 = Singleton<AchievementManager>.Instance.Award2(id2, buildIndex);
-            string icon6 = Singleton<OrnamentManager>.Instance.GetOrnament(award6).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon6);
+            int award = Singleton<AchievementManager>.Instance.Award2(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[0];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name2(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times2(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times2(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times2(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name2(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times2(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times2(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times2(tableId, buildIndex));
         }
         if (PlayerPrefsManager.AchievementGetState[id].Get2 == 1)
         {
             AwardShow(true);
             ButtonReward.SetActive(true);
-            int award7 = Singleton<AchievementManager>.Instance.Award2(id2, buildIndex);
-            string icon7 = Singleton<OrnamentManager>.Instance.GetOrnament(award7).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon7);
+            int award = Singleton<AchievementManager>.Instance.Award2(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[1];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name2(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times2(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times2(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times2(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name2(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times2(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times2(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times2(tableId, buildIndex));
         }
         if (PlayerPrefsManager.AchievementGetState[id].Get1 == 0)
         {
             AwardShow(false);
             ButtonReward.SetActive(true);
-            int award8 = Singleton<AchievementManager>.Instance.Award1(id2, buildIndex);
-            string icon8 = Singleton<OrnamentManager>.Instance.GetOrnament(award8).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon8);
+            int award = Singleton<AchievementManager>.Instance.Award1(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[0];
             // Only the lowest tier, before it is completed, gets the single-colour material; every
             // other branch clears it back to null.
             ImageTrophy.material = MaterialTrophySingleColor;
-            TextName.text = Singleton<AchievementManager>.Instance.Name1(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times1(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times1(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times1(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name1(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times1(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times1(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times1(tableId, buildIndex));
         }
         if (PlayerPrefsManager.AchievementGetState[id].Get1 == 1)
         {
             AwardShow(true);
             ButtonReward.SetActive(true);
-            int award9 = Singleton<AchievementManager>.Instance.Award1(id2, buildIndex);
-            string icon9 = Singleton<OrnamentManager>.Instance.GetOrnament(award9).icon;
-            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon9);
+            int award = Singleton<AchievementManager>.Instance.Award1(tableId, buildIndex);
+            string icon = Singleton<OrnamentManager>.Instance.GetOrnament(award).icon;
+            _imgRewardIcon.sprite = SingletonMono<AllCatSprite>.Instance.GetOrnamentIconSprite(icon);
             ImageTrophy.sprite = TrophySprite[0];
             ImageTrophy.material = null;
-            TextName.text = Singleton<AchievementManager>.Instance.Name1(id2, buildIndex);
-            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(id2, buildIndex), Singleton<AchievementManager>.Instance.Times1(id2, buildIndex));
-            num = Singleton<AchievementManager>.Instance.Times1(id2, buildIndex);
-            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times1(id2, buildIndex));
+            TextName.text = Singleton<AchievementManager>.Instance.Name1(tableId, buildIndex);
+            TextInfo.text = string.Format(Singleton<AchievementManager>.Instance.Info(tableId, buildIndex), Singleton<AchievementManager>.Instance.Times1(tableId, buildIndex));
+            num = Singleton<AchievementManager>.Instance.Times1(tableId, buildIndex);
+            text = string.Format("{0}/{1}", now.ToString(), Singleton<AchievementManager>.Instance.Times1(tableId, buildIndex));
         }
         // If no tier state is 0, 1 or 2, num stays 0 and text stays empty, so the slider runs from
         // 0 to 0.

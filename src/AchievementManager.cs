@@ -20,11 +20,11 @@ public class AchievementManager : Singleton<AchievementManager>
         if (textAsset != null)
         {
             // 把表格資料(AllAchievementData)從TextAsset反序列化為類別資料
-            AllAchievementData tmpAllCatData = JsonUtility.FromJson<AllAchievementData>(textAsset.text);
-            for (int i = 0; i < tmpAllCatData.AchievementData.Length; i++)
+            AllAchievementData tmpAllData = JsonUtility.FromJson<AllAchievementData>(textAsset.text);
+            for (int i = 0; i < tmpAllData.AchievementData.Length; i++)
             {
                 // 將表格資料塞進成就Table Dictionary
-                table.Add(tmpAllCatData.AchievementData[i].ID, tmpAllCatData.AchievementData[i]);
+                table.Add(tmpAllData.AchievementData[i].ID, tmpAllData.AchievementData[i]);
             }
         }
     }

@@ -17,10 +17,10 @@ public class FixDpi : MonoBehaviour
     void Start()
     {
         // Height-to-width ratio rounded to two places, e.g. 2436 / 1125 gives 2.17.
-        float _height = (float)Math.Round((float)Screen.height / (float)Screen.width, 2);
-        Debug.Log(_height);
+        float ratio = (float)Math.Round((float)Screen.height / (float)Screen.width, 2);
+        Debug.Log(ratio);
         // Exact float compare works only because both sides come from rounding to 2.17.
-        if (_height == 2.17f)
+        if (ratio == 2.17f)
         {
             // This ratio also moves the top group 100 units down.
             RectTransformTopCenterGroup.anchoredPosition -= Vector2.up * 100;
@@ -28,7 +28,7 @@ public class FixDpi : MonoBehaviour
             CanvasScaler2.referenceResolution = Vector2.right * 1125 + Vector2.up * 2436;
             CanvasScaler3.referenceResolution = Vector2.right * 1125 + Vector2.up * 2436;
         }
-        else if (_height >= 2)
+        else if (ratio >= 2)
         {
             CanvasScaler1.referenceResolution = Vector2.right * 1440 + Vector2.up * 2560;
             CanvasScaler2.referenceResolution = Vector2.right * 1440 + Vector2.up * 2560;

@@ -119,7 +119,7 @@ public class GameSystem : SingletonMono<GameSystem>
             // CheckUpgradeSpawnTime reads the same key back.
             PlayerPrefsManager.UpgradeSpawnTimeTime = UpgradeSpawnTime;
 
-            PopupUpgradeBoxScript.SetFreeSpawnLevelTime(upgradeSpawnTime);
+            PopupUpgradeBoxScript.SetUpgradeSpawnTime(upgradeSpawnTime);
         }
     }
     public int UpgradeSpawnVideoTime
@@ -134,7 +134,7 @@ public class GameSystem : SingletonMono<GameSystem>
             upgradeSpawnVideoTime = value;
             PlayerPrefsManager.UpgradeSpawnTimeVideoTime = UpgradeSpawnVideoTime;
 
-            PopupUpgradeBoxScript.SetFreeSpawnLevelTime(UpgradeSpawnVideoTime);
+            PopupUpgradeBoxScript.SetUpgradeSpawnTime(UpgradeSpawnVideoTime);
         }
     }
     public int UpgradeCatLevelTime

@@ -62,11 +62,11 @@ public class HBGManager : Singleton< HBGManager >
 
     public bool IsSummerBGEnable()
     {
-        var timeDiff = DateTimeUtil.ToDateTime( _state.lastSummerTime );
+        var lastSummerTime = DateTimeUtil.ToDateTime( _state.lastSummerTime );
         var now = DateTime.Now;
         // Open for under 3 whole days since unlock; with lastSummerTime 0 the window is long past,
         // so summer starts off unavailable.
-        return ( now - timeDiff ).Days < 3;
+        return ( now - lastSummerTime ).Days < 3;
     }
 
     /// <summary>

@@ -27,10 +27,10 @@ public class HDailySignManager : Singleton<HDailySignManager>
     private void _Init()
     {
         // Load all daily sign data
-        var allGo = Resources.Load("Table/DailySignData") as TextAsset;
-        if (allGo != null)
+        var textAsset = Resources.Load("Table/DailySignData") as TextAsset;
+        if (textAsset != null)
         {
-            var json = JsonUtility.FromJson<HAllDailySignData>(allGo.text);
+            var json = JsonUtility.FromJson<HAllDailySignData>(textAsset.text);
             _all = json.all;
         }
 
@@ -108,20 +108,20 @@ public class HDailySignManager : Singleton<HDailySignManager>
             return;
         }
         // Generate reward
-        var reward = false;
+        var received = false;
         switch (dailyData.reward)
         {
             case 1:
                 // 发一个小箱子
-                reward = _ReceiveBox(1);
+                received = _ReceiveBox(1);
                 break;
             case 2:
                 // 发一个中箱子，如果中箱子修养没解锁，发个小箱子
-                reward = _ReceiveBox(Singleton<OrnamentManager>.Instance.IsCanUpgradeOrnaments() ? 3 : 1);
+                received = _ReceiveBox(Singleton<OrnamentManager>.Instance.IsCanUpgradeOrnaments() ? 3 : 1);
                 break;
             case 3:
                 // Reward 3 gives two boxes, so two empty stand slots are needed.
-                reward = _ReceiveBox(1, Singleton<OrnamentManager>.Instance.IsCanUpgradeOrnaments() ? 3 : 1);
+                received = _ReceiveBox(1, Singleton<OrnamentManager>.Instance.IsCanUpgradeOrnaments() ? 3 : 1);
                 break;
             default:
                 break;
@@ -129,7 +129,7 @@ public class HDailySignManager : Singleton<HDailySignManager>
 
         // State is saved only when the boxes were placed, so a full board lets the player retry
         // the same day.
-        if(!reward)
+        if(!received)
         {
             return;
         }

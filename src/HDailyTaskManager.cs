@@ -43,10 +43,10 @@ public class HDailyTaskManager : Singleton<HDailyTaskManager>
     private void _Init()
     {
         // Load all daily tasks
-        var allGo = Resources.Load("Table/DailyTaskData") as TextAsset;
-        if (allGo != null)
+        var textAsset = Resources.Load("Table/DailyTaskData") as TextAsset;
+        if (textAsset != null)
         {
-            var json = JsonUtility.FromJson<HAllDailyTaskData>(allGo.text);
+            var json = JsonUtility.FromJson<HAllDailyTaskData>(textAsset.text);
             _all = new Dictionary<Type, List<HDailyTaskData>>();
             for (var i = 0; i < json.all.Length; i++)
             {

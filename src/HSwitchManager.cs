@@ -5,9 +5,9 @@ public class HSwitchManager : Singleton<HSwitchManager>
     /// <summary>
     /// Ignores key and always returns the given default.
     /// </summary>
-    public bool GetOrDefault(string key, bool value)
+    public bool GetOrDefault(string key, bool defaultValue)
     {
-        return value;
+        return defaultValue;
     }
 
     public bool isShareEnable

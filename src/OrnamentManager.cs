@@ -40,10 +40,10 @@ public class OrnamentManager : Singleton<OrnamentManager>
     private void _Init()
     {
         // Load all ornaments
-        var allGo = Resources.Load("Table/OrnamentData") as TextAsset;
-        if (allGo != null)
+        var textAsset = Resources.Load("Table/OrnamentData") as TextAsset;
+        if (textAsset != null)
         {
-            _all = JsonUtility.FromJson<AllOrnamentData>(allGo.text).all;
+            _all = JsonUtility.FromJson<AllOrnamentData>(textAsset.text).all;
             for (int i = 0; i < _all.Length; i++)
             {
                 _ornamentIds.Add(_all[i].id);

@@ -103,8 +103,8 @@ public class PopupBackgroundBox : Popup
     {
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
         // The button does nothing if no video is ready when it is tapped.
-        bool bActive = PrironorAdController.GetInstance().IsVideoAdReady(9);
-        if (bActive)
+        bool isAdReady = PrironorAdController.GetInstance().IsVideoAdReady(9);
+        if (isAdReady)
         {
             PrironorAdController.GetInstance().ShowVideoAd(9, delegate (int status, string blockId, string msg)
             {
@@ -151,9 +151,9 @@ public class PopupBackgroundBox : Popup
         }
         else
         {
-            bool bActive = PrironorAdController.GetInstance().IsVideoAdReady(9);
+            bool isAdReady = PrironorAdController.GetInstance().IsVideoAdReady(9);
             _btnReplace.SetActive(false);
-            _btnVideo.SetActive(bActive);
+            _btnVideo.SetActive(isAdReady);
             _btnShare.SetActive(Singleton<HSwitchManager>.Instance.isShareEnable);
             _txtContent.text = HLocalizationManager.Localize("summer_bg_to_receive");
         }

@@ -35,8 +35,8 @@ public class PopupFloatingReward : HPopup
         }
         else
         {
-            bool bActive = PrironorAdController.GetInstance().IsVideoAdReady(8);
-            if (bActive)
+            bool isAdReady = PrironorAdController.GetInstance().IsVideoAdReady(8);
+            if (isAdReady)
             {
                 PrironorAdController.GetInstance().ShowVideoAd(8, delegate (int status, string blockId, string msg)
                 {

@@ -44,8 +44,8 @@ public class PopupLDShareImage : Popup
     private void Awake()
     {
         float diagonalLength = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
-        float devicePPI = diagonalLength / Screen.dpi;
-        if (devicePPI >= 7.0f)
+        float diagonalInches = diagonalLength / Screen.dpi;
+        if (diagonalInches >= 7.0f)
         {//7英寸及以上设备按iPad缩放图片
             isIpad = true;
         }

@@ -164,11 +164,11 @@ public class PopupLuckyDraw : Popup
         // between the saved date and the unbiased current time.
         TimeSpan LocalTime = new TimeSpan(PlayerPrefsManager.LuckyDrawDate.Ticks);
         TimeSpan NowTime = new TimeSpan(UnbiasedTime.Instance.Now().Ticks);
-        TimeSpan minTime = NowTime.Subtract(LocalTime);
-        Debug.Log("CurrenTime:" + PlayerPrefsManager.LuckyDrawDate + "//LocalStateTime:" + UnbiasedTime.Instance.Now()+"SubDays:"+minTime);
+        TimeSpan elapsedTime = NowTime.Subtract(LocalTime);
+        Debug.Log("CurrenTime:" + PlayerPrefsManager.LuckyDrawDate + "//LocalStateTime:" + UnbiasedTime.Instance.Now()+"SubDays:"+elapsedTime);
         // Days truncates, so the free spin returns after one full day; a claimed free spin is
         // otherwise kept active through DialButtonFreeActive.
-        if (minTime.Days >= 1)
+        if (elapsedTime.Days >= 1)
         {
             Debug.Log("Day>1");
             PlayerPrefsManager.DialButtonFreeActive = true;
@@ -625,7 +625,7 @@ public class PopupLuckyDraw : Popup
         if (SpawnBox.Instance.CheckStandHasEmpty(1))
         {
             Debug.Log("++++++++++++++++++++Clone");
-            CloneBox(level);
+            CloneCat(level);
             _GetRewardSuccess();
         }
         else
@@ -675,7 +675,7 @@ public class PopupLuckyDraw : Popup
         PlayerPrefsManager.IsEnableRollDial = true;
     }
 
-    private void CloneBox(int level)
+    private void CloneCat(int level)
     {
         Debug.Log("++++++++++++++++++++Clone:"+level);
         for (int i = 0; i < SingletonMono<CatObjectGroup>.Instance.CatStandList.Count; i++)

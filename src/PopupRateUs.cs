@@ -27,8 +27,8 @@ public class PopupRateUs : Popup
             // The flag is set before the store opens, so the player counts as having rated even if
             // they never leave a rating.
             PlayerPrefsManager.IsRateUs = true;
-            string storeURL = "YOUR_STORE_APP_ID";
-            Application.OpenURL("market://details?id=" + storeURL);
+            string storeAppId = "YOUR_STORE_APP_ID";
+            Application.OpenURL("market://details?id=" + storeAppId);
             MoveOutScreen();
         }
         else if (gameObjectClick.Equals(ButtonLater))

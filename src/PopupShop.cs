@@ -141,17 +141,17 @@ public class PopupShop : Popup
     {
         // Pads the saved buy counts with zeros so every row has an entry, e.g. 3 saved counts and
         // 10 rows give 10 entries, the last 7 being zero.
-        List<int> listBuyTimeCompare = new List<int>(new int[ShopElementList.Count]);
+        List<int> paddedBuyTimes = new List<int>(new int[ShopElementList.Count]);
         if (PlayerPrefsManager.BuyTimes.Count < ShopElementList.Count)
         {
             for (int i = 0; i < ShopElementList.Count; i ++)
             {
                 if (i < PlayerPrefsManager.BuyTimes.Count)
                 {                   
-                    listBuyTimeCompare[i] = PlayerPrefsManager.BuyTimes[i];
+                    paddedBuyTimes[i] = PlayerPrefsManager.BuyTimes[i];
                 }    
             }
-            PlayerPrefsManager.BuyTimes = listBuyTimeCompare;
+            PlayerPrefsManager.BuyTimes = paddedBuyTimes;
         }
         for (int i = 0; i < ShopElementList.Count; i ++)
         {
@@ -244,12 +244,12 @@ public class PopupShop : Popup
     /// </summary>
     public void CheckDailyFreeGift()
     {
-        TimeSpan currentTime = new TimeSpan(PlayerPrefsManager.ShopVideoGiftDate.Ticks);
-        TimeSpan localStateTime = new TimeSpan(UnbiasedTime.Instance.Now().Ticks);
-        TimeSpan SubMilliSeconds = localStateTime.Subtract(currentTime);
-        Debug.Log("CurrenTime:" + currentTime.ToString() + "//LocalStateTime:" + localStateTime.ToString() + "SubDays:" + SubMilliSeconds);
+        TimeSpan giftTime = new TimeSpan(PlayerPrefsManager.ShopVideoGiftDate.Ticks);
+        TimeSpan nowTime = new TimeSpan(UnbiasedTime.Instance.Now().Ticks);
+        TimeSpan elapsedTime = nowTime.Subtract(giftTime);
+        Debug.Log("CurrenTime:" + giftTime.ToString() + "//LocalStateTime:" + nowTime.ToString() + "SubDays:" + elapsedTime);
         // Abs also treats a stored date a day or more in the future as a new day.
-        if (Mathf.Abs(SubMilliSeconds.Days) < 1)
+        if (Mathf.Abs(elapsedTime.Days) < 1)
         {
             if (PlayerPrefsManager.ShopVideoGiftCount > 2)
             {

@@ -315,7 +315,7 @@ public class PopupUpgradeBox : Popup {
     }
 
     //设置升级生成倒计时显示
-    public void SetFreeSpawnLevelTime(int time) {
+    public void SetUpgradeSpawnTime(int time) {
         TextVideoTime2.text = time > 0 ? SystemTools.TimeString(time) : "马上执行!";
         ImageVideoAd2.gameObject.SetActive(time > 0 ? false : true);
         ImageVideoAd2.sprite = SpriteVideoAd[time > 0 ? 1 : 0];
@@ -468,8 +468,8 @@ public class PopupUpgradeBox : Popup {
     #region 检查当前状态CheckBoxLevel
     private void CheckBoxLevel() {
         // Level 1 shows no number in the title, only an empty colored span.
-        string ChannelDetail = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
-        TextTitle1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
+        string levelText = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
+        TextTitle1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + levelText + "</color>");
         if (PlayerPrefsManager.MinLevel >= 10) {
             // At level 10 and above, the buy button and arrow are moved far off screen instead of
             // being deactivated, and the texts are cleared.
@@ -498,8 +498,8 @@ public class PopupUpgradeBox : Popup {
     }
 
     private void CheckBoxLevel_Video() {
-        string ChannelDetail = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
-        TextTitle1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
+        string levelText = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
+        TextTitle1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + levelText + "</color>");
         if (PlayerPrefsManager.MinLevel >= 10) {
             ContenGroup1.SetActive(false);
         } else {
@@ -517,8 +517,8 @@ public class PopupUpgradeBox : Popup {
 
     // 金币面板的等级检测
     private void CheckBoxLevel_Coin() {
-        string ChannelDetail = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
-        TextTitleCoin1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + ChannelDetail + "</color>");
+        string levelText = PlayerPrefsManager.MinLevel > 1 ? PlayerPrefsManager.MinLevel.ToString() : string.Empty;
+        TextTitleCoin1.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200001), "<color=#ff0000>" + levelText + "</color>");
         if (PlayerPrefsManager.MinLevel >= 10) {
             CoinConten1.SetActive(false);
         } else {
@@ -546,14 +546,14 @@ public class PopupUpgradeBox : Popup {
     }
 
     private void CheckSpawnTime() {
-        string ChannelDetail = string.Empty;
+        string levelText = string.Empty;
         switch (PlayerPrefsManager.SpawnTime) {
             // Badge and title number follow the tier: 10s→1, 5s→2, 3s→3, 2s→4. Any other spawn
             // time keeps the previous sprite.
-            case 10: ChannelDetail = string.Empty; ImageBadge2.sprite = SpriteBadge[0]; break;
-            case 5: ChannelDetail = "2"; ImageBadge2.sprite = SpriteBadge[1]; break;
-            case 3: ChannelDetail = "3"; ImageBadge2.sprite = SpriteBadge[2]; break;
-            case 2: ChannelDetail = "4"; ImageBadge2.sprite = SpriteBadge[3]; break;
+            case 10: levelText = string.Empty; ImageBadge2.sprite = SpriteBadge[0]; break;
+            case 5: levelText = "2"; ImageBadge2.sprite = SpriteBadge[1]; break;
+            case 3: levelText = "3"; ImageBadge2.sprite = SpriteBadge[2]; break;
+            case 2: levelText = "4"; ImageBadge2.sprite = SpriteBadge[3]; break;
         }
         if (ImageBadge2.sprite == null) {
             ImageBadge2.color = Color.clear;
@@ -561,7 +561,7 @@ public class PopupUpgradeBox : Popup {
             ImageBadge2.color = Color.white;
         }
         StartCoroutine(DoBadgeTweenScale(RectTransformBadge2));
-        TextTitle2.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200002), "<color=#ff0000>" + ChannelDetail + "</color>");
+        TextTitle2.text = string.Format(Singleton<LocalizationManager>.Instance.LocalizationText(1200002), "<color=#ff0000>" + levelText + "</color>");
         // At 2 seconds there is no further tier to sell, so the buy button is moved off screen.
         if (PlayerPrefsManager.SpawnTime <= 2) {
             RectTransformButtonBuy2.anchoredPosition = Vector2.right * 10000;
@@ -581,12 +581,12 @@ public class PopupUpgradeBox : Popup {
     }
 
     private void CheckSpawnTime_Video() {
-        string ChannelDetail = string.Empty;
+        string levelText = string.Empty;
         switch (PlayerPrefsManager.SpawnTime) {
-            case 10: ChannelDetail = string.Empty; ImageVideoBadge2.sprite = SpriteBadge[0]; break;
-            case 5: ChannelDetail = "2"; ImageVideoBadge2.sprite = SpriteBadge[1]; break;
-            case 3: ChannelDetail = "3"; ImageVideoBadge2.sprite = SpriteBadge[2]; break;
-            case 2: ChannelDetail = "4"; ImageVideoBadge2.sprite = SpriteBadge[3]; break;
+            case 10: levelText = string.Empty; ImageVideoBadge2.sprite = SpriteBadge[0]; break;
+            case 5: levelText = "2"; ImageVideoBadge2.sprite = SpriteBadge[1]; break;
+            case 3: levelText = "3"; ImageVideoBadge2.sprite = SpriteBadge[2]; break;
+            case 2: levelText = "4"; ImageVideoBadge2.sprite = SpriteBadge[3]; break;
         }
         if (ImageVideoBadge2.sprite == null) {
             ImageVideoBadge2.color = Color.clear;

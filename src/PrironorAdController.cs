@@ -179,13 +179,13 @@ public class PrironorAdController : MonoBehaviour
         {
             image.gameObject.SetActive(true);
             // The url is read as a local file path, not downloaded.
-            FileStream fils = new FileStream(url, FileMode.Open, FileAccess.Read);
-            fils.Seek(0, SeekOrigin.Begin);
-            byte[] iconData = new byte[fils.Length];
-            fils.Read(iconData, 0, (int)fils.Length);//读取数据进字节数组
-            fils.Close();
-            fils.Dispose();
-            fils = null;
+            FileStream fileStream = new FileStream(url, FileMode.Open, FileAccess.Read);
+            fileStream.Seek(0, SeekOrigin.Begin);
+            byte[] iconData = new byte[fileStream.Length];
+            fileStream.Read(iconData, 0, (int)fileStream.Length);//读取数据进字节数组
+            fileStream.Close();
+            fileStream.Dispose();
+            fileStream = null;
             // LoadImage resizes the texture to the image's real size, so width and height are only
             // initial values.
             Texture2D iconTexture = new Texture2D(width,height);

@@ -13,14 +13,14 @@ public abstract class Subject
 
     }
 
-    public void Attach(Observer achievementObserver)
+    public void Attach(Observer observer)
     {
-        observers.Add(achievementObserver);
+        observers.Add(observer);
     }
 
-    public void Detach(Observer achievementObserver)
+    public void Detach(Observer observer)
     {
-        observers.Remove(achievementObserver);
+        observers.Remove(observer);
     }
 
     public void DetachAll()

@@ -103,11 +103,11 @@ public class SystemTools
 
     public static string PercentStr(int value, int div = 10)
     {
-        int D = value % div;
+        int remainder = value % div;
         string result = (value / div).ToString();
-        if (D > 0)
+        if (remainder > 0)
         {
-            result += "." + D.ToString();
+            result += "." + remainder.ToString();
         }
         result += "%";
         return result;
