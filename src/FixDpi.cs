@@ -17,7 +17,7 @@ public class FixDpi : MonoBehaviour
     void Start()
     {
         // Height-to-width ratio rounded to two places, e.g. 2436 / 1125 gives 2.17.
-        float ratio = (float)Math.Round((float)Screen.height / (float)Screen.width, 2);
+        float ratio = (float)Math.Round((float)Screen.height / Screen.width, 2);
         Debug.Log(ratio);
         // Exact float compare works only because both sides come from rounding to 2.17.
         if (ratio == 2.17f)

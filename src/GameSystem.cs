@@ -399,10 +399,10 @@ public class GameSystem : SingletonMono<GameSystem>
         if (timeSpan - PlayerPrefsManager.DoubleMoneyTime > 0)
         {
             //離線獎勵錢只有正常的20%與40%
-            earn = (float)(timeSpan - PlayerPrefsManager.DoubleMoneyTime) * PlayerPrefsManager.MoneyEarn * 0.2f;
+            earn = (timeSpan - PlayerPrefsManager.DoubleMoneyTime) * PlayerPrefsManager.MoneyEarn * 0.2f;
             // Worked example: 3600 seconds away, 100 seconds of double money left and MoneyEarn of
             // 10. That gives 3500*10*0.2 + 100*10*0.4 = 7000 + 400 = 7400.
-            earn += (float)PlayerPrefsManager.DoubleMoneyTime * PlayerPrefsManager.MoneyEarn * 0.4f;
+            earn += PlayerPrefsManager.DoubleMoneyTime * PlayerPrefsManager.MoneyEarn * 0.4f;
         }
 
         // When double money outlasted the whole absence, every second is paid at the 40% rate.
@@ -410,7 +410,7 @@ public class GameSystem : SingletonMono<GameSystem>
         // 600*10*0.4 = 2400.
         if (timeSpan - PlayerPrefsManager.DoubleMoneyTime <= 0)
         {
-            earn = (float)timeSpan * PlayerPrefsManager.MoneyEarn * 0.4f;
+            earn = timeSpan * PlayerPrefsManager.MoneyEarn * 0.4f;
         }
 
         Debug.Log(string.Format("Time span total second:{0} Earn:{1}", timeSpan, earn));

@@ -47,7 +47,7 @@ public class HCallbackHelper {
 
         if (timeout > 0)
         {
-            _timeoutCallbacks.Add(new TimeoutCallback { id = callbackKey, timeoutTime = Time.time + (float)timeout });
+            _timeoutCallbacks.Add(new TimeoutCallback { id = callbackKey, timeoutTime = Time.time + timeout });
         }
 
         return callbackKey;

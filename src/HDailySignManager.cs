@@ -30,8 +30,7 @@ public class HDailySignManager : Singleton<HDailySignManager>
         var textAsset = Resources.Load("Table/DailySignData") as TextAsset;
         if (textAsset != null)
         {
-            var json = JsonUtility.FromJson<HAllDailySignData>(textAsset.text);
-            _all = json.all;
+            _all = JsonUtility.FromJson<HAllDailySignData>(textAsset.text).all;
         }
 
         // load state from local

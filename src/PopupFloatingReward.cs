@@ -78,8 +78,7 @@ public class PopupFloatingReward : HPopup
         _type = (HFloatingManager.Type)(Random.Range(0, 200) / 100);
         if (_type == HFloatingManager.Type.Direct)
         {
-            float num = Singleton<HFloatingManager>.Instance.CalcDirectMultiplyCoins();
-            string text = SystemTools.ToUnitString(num);
+            string text = SystemTools.ToUnitString(Singleton<HFloatingManager>.Instance.CalcDirectMultiplyCoins());
             _txtCount.text = text;
             _txtContent.text = HLocalizationManager.Localize("floating_reward_content_type1", text);
         }

@@ -98,8 +98,7 @@ public class PopupLDShareImage : Popup
             AblumName.text = Singleton<CatManager>.Instance.Name(id,SceneManager.GetActiveScene().buildIndex);
 
             // Random.Range with ints excludes the upper bound, so every caption index is valid.
-            int r = Random.Range(0,shareTextStr.Length);
-            AblumShareText.text =shareTextStr[r];
+            AblumShareText.text = shareTextStr[Random.Range(0, shareTextStr.Length)];
         }
         else
         {
@@ -108,8 +107,7 @@ public class PopupLDShareImage : Popup
             AblumCat_I.sprite = SingletonMono<AllCatSprite>.Instance.GetCatSprite(id);
             AblumName_I.text = Singleton<CatManager>.Instance.Name(id, SceneManager.GetActiveScene().buildIndex);
 
-            int r = Random.Range(0, shareTextStr.Length);
-            AblumShareText_I.text = shareTextStr[r];
+            AblumShareText_I.text = shareTextStr[Random.Range(0, shareTextStr.Length)];
         }
 
         MoveInScreen();
@@ -128,8 +126,7 @@ public class PopupLDShareImage : Popup
             _currentImage = UnlockImage;
             UnlockCat.sprite = SingletonMono<AllCatSprite>.Instance.GetCatSprite(id);
             UnlockName.text = Singleton<CatManager>.Instance.Name(id, SceneManager.GetActiveScene().buildIndex);
-            int r = Random.Range(0, shareTextStr.Length);
-            UnlockShareText.text = shareTextStr[r];
+            UnlockShareText.text = shareTextStr[Random.Range(0, shareTextStr.Length)];
         }
         else
         {
@@ -138,8 +135,7 @@ public class PopupLDShareImage : Popup
             UnlockCat_I.sprite = SingletonMono<AllCatSprite>.Instance.GetCatSprite(id);
             UnlockName_I.text = Singleton<CatManager>.Instance.Name(id, SceneManager.GetActiveScene().buildIndex);
 
-            int r = Random.Range(0, shareTextStr.Length);
-            UnlockShareText_I.text = shareTextStr[r];
+            UnlockShareText_I.text = shareTextStr[Random.Range(0, shareTextStr.Length)];
         }
 
         MoveInScreen();

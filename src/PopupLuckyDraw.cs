@@ -226,8 +226,7 @@ public class PopupLuckyDraw : Popup
             PlayerPrefsManager.LastLotteryOrnamentRefreshTime = DateTimeUtil.FromDateTime(System.DateTime.Now);
             return;
         }
-        var randomTime = PlayerPrefsManager.LastLotteryOrnamentRefreshTime;
-        var lts = DateTimeUtil.ToDateTime(randomTime);
+        var lts = DateTimeUtil.ToDateTime(PlayerPrefsManager.LastLotteryOrnamentRefreshTime);
         var nowTs = System.DateTime.Now;
         // The ornament offer refreshes on a new calendar day, when crossing noon since the last
         // refresh, or after more than one full day has passed.

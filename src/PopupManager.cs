@@ -238,11 +238,7 @@ public class PopupManager : SingletonMono<PopupManager>
     /// </summary>
     public void ShowPopupNoMoreMove()
     {
-        PopupTips.AfterDo gg = () => 
-        {
-            SingletonMono<CatObjectGroup>.Instance.RemoveLowest5Building(); 
-        };
-        PopupNoMoreMoveScript.ShowTips(gg);
+        PopupNoMoreMoveScript.ShowTips(() => SingletonMono<CatObjectGroup>.Instance.RemoveLowest5Building());
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class PopupOrnamentBook : Popup
         List<int> ids = Singleton<OrnamentManager>.Instance.ornamentIds;
         for (int i = 0; i < ids.Count; i++)
         {
-            var gameObject = Instantiate(OrnamentElementGameObject) as GameObject;
+            var gameObject = Instantiate(OrnamentElementGameObject);
             gameObject.transform.SetParent(ScrollViewContent, false);
             // Named after the ornament so each row can be told apart.
             gameObject.name = "Ornament" + ids[i];

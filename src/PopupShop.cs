@@ -112,7 +112,7 @@ public class PopupShop : Popup
     {
         if (PlayerPrefsManager.MinLevel >= 2)
         {
-            var shopElementObject = Instantiate(ShopElementGameObject) as GameObject;
+            var shopElementObject = Instantiate(ShopElementGameObject);
             shopElementObject.transform.SetParent(ScrollViewContent, false);
             shopElementObject.transform.SetAsFirstSibling();
             ShopElementList.Add(shopElementObject.GetComponent<ShopElement>());
@@ -128,7 +128,7 @@ public class PopupShop : Popup
         // levels never get a row.
         for (int i = 1, max = SingletonMono<GameInfo>.Instance.GetGameMaxLevel() - 5; i <= max; i++)
         {
-            gameObject = Instantiate(ShopElementGameObject) as GameObject;
+            gameObject = Instantiate(ShopElementGameObject);
             gameObject.transform.SetParent(ScrollViewContent, false);
             ShopElementList.Add(gameObject.GetComponent<ShopElement>());
         }
@@ -400,7 +400,7 @@ public class PopupShop : Popup
             bool hasLoaded = PrironorAdController.GetInstance().IsVideoAdReady(adIndex);
             if (hasLoaded)
             {
-                PrironorAdController.GetInstance().ShowVideoAd(adIndex, new AdRequestDelegate((int status, string blockId, string msg) =>
+                PrironorAdController.GetInstance().ShowVideoAd(adIndex, (int status, string blockId, string msg) =>
                 {
                     // Status 0 counts as success. The objIndex value picks the reward: 0 is the
                     // discount, 1 the speed-up, 2 open now.
@@ -425,7 +425,7 @@ public class PopupShop : Popup
                     }
 
                     return;
-                }));
+                });
             }
             else
             {
@@ -536,7 +536,7 @@ public class PopupShop : Popup
             // Fills only the first stand with neither a cat nor a box, placing a single box.
             if (SingletonMono<CatObjectGroup>.Instance.CatStandList[i].CatSit.childCount <= 0 && SingletonMono<CatObjectGroup>.Instance.CatStandList[i].BoxSit.childCount <= 0)
             {
-                var box = Instantiate(BoxPrefab) as GameObject;
+                var box = Instantiate(BoxPrefab);
                 box.GetComponent<Box>().SetBoxData(2, 1, SingletonMono<CatObjectGroup>.Instance.CatStandList[i].BoxSit, SingletonMono<CatObjectGroup>.Instance.CatStandList[i].CatSit);
                 SingletonMono<CatObjectGroup>.Instance.SaveGroupState();
                 TrackUtil.CustomEvent("shop_gift", string.Empty, string.Empty, string.Empty);

@@ -25,8 +25,7 @@ public class PopupShopTips : Popup
     public void ShowShopTips()
     {
         MoveInScreen();
-        float x = (float)(Math.Round(((float)Screen.height / (float)Screen.width), 2));
-        Debug.Log(x);
+        Debug.Log((float)Math.Round((float)Screen.height / Screen.width, 2));
         // Moves the hint's button onto the real shop button so the highlight lines up with it on
         // any screen shape.
         RectTransformButtonShop.position = RectTransformRealButtonShop.position;

@@ -99,8 +99,7 @@ public class PopupSlotBox : Popup
     //更換Title Language
     private void ChangeTitle(Sprite[] spriteTitle)
     {
-        string lan = PlayerPrefsManager.NowLanguage;
-        switch (lan)
+        switch (PlayerPrefsManager.NowLanguage)
         {
             case "EN": ImageTitle.sprite = spriteTitle[0]; break;
             case "ES": ImageTitle.sprite = spriteTitle[1]; break;
@@ -316,7 +315,7 @@ public class PopupSlotBox : Popup
         //打開盒子的效果
         GameObject cObject = Instantiate(CatPrefab);
         cObject.GetComponent<Cat>().SetCatData(Level, TargetCatSit, TargetBoxSit);
-        GameObject paObj = Instantiate(ParitcleOpenBox, cObject.transform.position, Quaternion.Euler(-90, 0, 0));
+        Instantiate(ParitcleOpenBox, cObject.transform.position, Quaternion.Euler(-90, 0, 0));
 
         SingletonMono<GameInfo>.Instance.DoFlyExp(Level - 1, cObject.transform.position);
 

@@ -105,7 +105,7 @@ public class PopupTutorial : Popup
         // Screen aspect as height / width, rounded to two decimals. Values under 2 (for example
         // 1920 / 1080 = 1.78) use the regular layout; 2 or more (for example 2436 / 1125 = 2.17)
         // use the tall X sprites and offsets.
-        Proportion = (float)Math.Round(((float)Screen.height) / ((float)Screen.width), 2);
+        Proportion = (float)Math.Round((float)Screen.height / Screen.width, 2);
     }
 
     public void ShowTutorialStep1()

@@ -142,8 +142,7 @@ public class PopupUpgradeBox : Popup {
         float UpgradeNeedGold = Singleton<LDPurchaseDataManager>.Instance.UpgradeBox(PlayerPrefsManager.MinLevel + 1, 1);
         // The coin upgrade is capped by the smaller of limitedUpgradeLevel (10) and MaxLevel. With
         // MaxLevel 7 the coin path stops at level 7, even though 10 is allowed.
-        int LimiteLevel = Mathf.Min(limitedUpgradeLevel, PlayerPrefsManager.MaxLevel);
-        if (PlayerPrefsManager.MinLevel < LimiteLevel) {
+        if (PlayerPrefsManager.MinLevel < Mathf.Min(limitedUpgradeLevel, PlayerPrefsManager.MaxLevel)) {
             if (SingletonMono<GameInfo>.Instance.Money >= UpgradeNeedGold) {
                 ImageButtonCoin1.sprite = SpriteButtonVideo[0];
                 ImageButtonCoin1.raycastTarget = true;

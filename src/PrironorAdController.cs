@@ -93,8 +93,7 @@ public class PrironorAdController : MonoBehaviour
             if (del != null)
             {
                 // Any STATUS other than "OK" is reported to the caller as code 1.
-                string status = data["STATUS"].ToString();
-                if (status == "OK")
+                if (data["STATUS"].ToString() == "OK")
                 {
                     del(0, blockId, string.Empty);
                 }

@@ -301,9 +301,7 @@ public class PrironorSDKController : MonoBehaviour
     string GetDelegateKey(RequestDelegate reqDelegate)
     {
         // A fresh GUID per request keeps overlapping requests from sharing a delegate.
-        Guid uuid = new Guid();
-        uuid = Guid.NewGuid();
-        string key = uuid.ToString();
+        string key = Guid.NewGuid().ToString();
         delegateDic.Add(key, reqDelegate);
 
         return key;
