@@ -38,15 +38,14 @@ public class FloatingButton : MonoBehaviour
     private void _OnClick(GameObject go)
     {
         _InitPosition();
-        SingletonMono<PopupManager>.Instance.ShowHPopup("PopupFloatingReward");
+        SingletonMono<PopupManager>.Instance.ShowHPopup(PopupFloatingReward.NAME);
     }
 
     private void Update()
     {
         _time += Time.deltaTime;
-        // 94 is WAIT_TIME plus FLOAT_TIME: once the pass is over the button goes back off-screen
-        // and the wait starts again.
-        if (_time > 94f)
+        // Once the pass is over the button goes back off-screen and the wait starts again.
+        if (_time > WAIT_TIME + FLOAT_TIME)
         {
             _InitPosition();
         }
@@ -54,7 +53,7 @@ public class FloatingButton : MonoBehaviour
         {
             _DoFloating();
         }
-        else if (_time > 90f)
+        else if (_time > WAIT_TIME)
         {
             // If the ad isn't ready or the popup is already open, the wait starts over from zero
             // rather than checking again every frame.
@@ -76,7 +75,7 @@ public class FloatingButton : MonoBehaviour
         // fully off-screen. Example: canvas 720, button 100 gives a range of -415 to 415.
         float num = _transCanvas.sizeDelta.x + _trans.sizeDelta.x + 10f;
         // Progress goes from 0 to 1 during the 4 second pass, starting when _time reaches 90.
-        _position.x = Mathf.Lerp(0f - num / 2f, num / 2f, (_time - 90f) / 4f);
+        _position.x = Mathf.Lerp(0f - num / 2f, num / 2f, (_time - WAIT_TIME) / FLOAT_TIME);
         _trans.localPosition = _position;
     }
 
@@ -91,6 +90,6 @@ public class FloatingButton : MonoBehaviour
 
     private bool _IsEnable()
     {
-        return PrironorAdController.GetInstance().IsVideoAdReady(8) && !SingletonMono<PopupManager>.Instance.IsHPopupShown("PopupFloatingReward") && PlayerPrefsManager.MaxLevel > 2;
+        return PrironorAdController.GetInstance().IsVideoAdReady(8) && !SingletonMono<PopupManager>.Instance.IsHPopupShown(PopupFloatingReward.NAME) && PlayerPrefsManager.MaxLevel > 2;
     }
 }

@@ -75,12 +75,12 @@ public class MenuButton : MonoBehaviour
 	public void _OnClickBtnDailyTask()
 	{
 		SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
-		SingletonMono<PopupManager>.Instance.ShowHPopup("PopupDailyTask");
+		SingletonMono<PopupManager>.Instance.ShowHPopup(PopupDailyTask.NAME);
 	}
 
 	public void _OnClickBtnDailySign()
 	{
 		SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
-		SingletonMono<PopupManager>.Instance.ShowHPopup("PopupDailySign");
+		SingletonMono<PopupManager>.Instance.ShowHPopup(PopupDailySign.NAME);
 	}
 }

@@ -330,7 +330,7 @@ public class PageClick : SingletonMono<PageClick>
         {
             return;
         }
-        var ready = PrironorAdController.GetInstance().IsVideoAdReady(1);
+        var ready = PrironorAdController.GetInstance().IsVideoAdReady((int)AdRewardedVideoTypeGP.Money);
         ButtonDoubleMoney.SetActive(ready);
 
         // With no ad, the album takes the double-money button's place so no gap is left.

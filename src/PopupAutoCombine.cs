@@ -55,7 +55,7 @@ public class PopupAutoCombine : Popup
             {
                 PrironorAdController.GetInstance().ShowVideoAd(10, (status, blockId, msg) => {
                     // The popup closes only after a successful video; a failure leaves it open.
-                    if (status == 0)
+                    if (status == AdCallBackStatus.onAdClosed)
                     {
                         SingletonMono<GameSystem>.Instance.StartAutoCombine();
                         SingletonMono<PopupManager>.Instance.ShowPopupAlertTips(HLocalizationManager.Localize("cat_autocombine_start_tip"), null);

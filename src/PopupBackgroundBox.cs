@@ -108,7 +108,7 @@ public class PopupBackgroundBox : Popup
         {
             PrironorAdController.GetInstance().ShowVideoAd(9, delegate (int status, string blockId, string msg)
             {
-                if (status == 0)
+                if (status == AdCallBackStatus.onAdClosed)
                 {
                     Singleton<HBGManager>.Instance.ReceiveSummerBG();
                     Debug.Log("PopupBackgroundBox play video success");

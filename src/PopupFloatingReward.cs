@@ -40,7 +40,7 @@ public class PopupFloatingReward : HPopup
             {
                 PrironorAdController.GetInstance().ShowVideoAd(8, delegate (int status, string blockId, string msg)
                 {
-                    if (status == 0)
+                    if (status == AdCallBackStatus.onAdClosed)
                     {
                         Singleton<HFloatingManager>.Instance.ApplyReward(_type);
                         MoveOutScreen();
@@ -84,10 +84,9 @@ public class PopupFloatingReward : HPopup
         }
         else
         {
-            // The 5 and 60 passed below go into the localized text; the "5x" count label has to be
-            // changed together with them.
+            // The "5x" count label has to be changed together with DURATION_MULTIPLY.
             _txtCount.text = "5x";
-            _txtContent.text = HLocalizationManager.Localize("floating_reward_content_type2", 5, 60);
+            _txtContent.text = HLocalizationManager.Localize("floating_reward_content_type2", HFloatingManager.DURATION_MULTIPLY, HFloatingManager.DURATION_TIME);
         }
     }
 }

@@ -436,7 +436,7 @@ public class PopupLuckyDraw : Popup
         // _TryHackOrnamentData fills with the fixed ornament.
         if(PlayerPrefsManager.GainDialFirstReward)
         {
-            return 2;
+            return (int)LotteryItemIndex.HighCoin;
         }
 
         int result = 0;
@@ -650,7 +650,7 @@ public class PopupLuckyDraw : Popup
             {
                 // A status of 0 is treated as a finished video and grants the spin; any other
                 // status grants nothing.
-                if (status == 0)
+                if (status == AdCallBackStatus.onAdClosed)
                 {
                     Debug.Log("Luckydraw show video success");
                     OnShowDialVideoSuccess();

@@ -77,7 +77,7 @@ public class PopupOrnamentSlotBox : Popup
             PrironorAdController.GetInstance().ShowVideoAd(2, (status, blockId, msg) => {
                 // Only status 0 starts the extra spin; any other status just logs and leaves the
                 // current reward in place.
-                if (status == 0)
+                if (status == AdCallBackStatus.onAdClosed)
                 {
                     StartCoroutine(_PlaySlot());
                     Debug.Log("PopupSlotBox play video success");

@@ -404,7 +404,7 @@ public class PopupShop : Popup
                 {
                     // Status 0 counts as success. The objIndex value picks the reward: 0 is the
                     // discount, 1 the speed-up, 2 open now.
-                    if (status == 0)
+                    if (status == AdCallBackStatus.onAdClosed)
                     {
                         if (objIndex == 0)
                         {

@@ -140,7 +140,7 @@ public class PopupSlotBox : Popup
                 // CanUpgrade is false, so MathLevel takes its else branch and the button stays
                 // hidden afterwards.
                 PrironorAdController.GetInstance().ShowVideoAd(2, (int status, string blockId, string msg) => {
-                    if (status == 0)
+                    if (status == AdCallBackStatus.onAdClosed)
                     {
                         SingletonMono<PopupManager>.Instance.ClosePopupLoading();
                         StartCoroutine(PlaySlot());

@@ -228,7 +228,7 @@ public class PopupUpgradeBox : Popup {
                 // The level rises only on callback status 0. Any other status leaves the level as
                 // it was and only logs.
                 PrironorAdController.GetInstance().ShowVideoAd(3, delegate (int status, string blockId, string msg) {
-                    if (status == 0) {
+                    if (status == AdCallBackStatus.onAdClosed) {
                         PlayerPrefsManager.MinLevel++;
                         if (PlayerPrefsManager.MaxLevel < PlayerPrefsManager.MinLevel) {
                             PlayerPrefsManager.MaxLevel = PlayerPrefsManager.MinLevel;
@@ -259,7 +259,7 @@ public class PopupUpgradeBox : Popup {
             PrironorAdController.GetInstance().ShowVideoAd(adIndex, delegate (int status, string blockId, string msg) {
                 // The sound plays for both success and failure callbacks.
                 SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Buttons);
-                if (status == 0) {
+                if (status == AdCallBackStatus.onAdClosed) {
                     // 根据state 来判断是升级哪一个，state==0 为升级猫咪，state==1为升级生成时间
                     if (state == 0) {
                         OnFreeUpgradeCatSuccess();

@@ -95,7 +95,7 @@ public class PrironorAdController : MonoBehaviour
                 // Any STATUS other than "OK" is reported to the caller as code 1.
                 if (data["STATUS"].ToString() == "OK")
                 {
-                    del(0, blockId, string.Empty);
+                    del(AdCallBackStatus.onAdClosed, blockId, string.Empty);
                 }
                 else
                 {
