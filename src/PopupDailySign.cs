@@ -117,15 +117,15 @@ public class PopupDailySign : HPopup
 			// wrapped.
 			for (int j = 0; j < _items.Length; j++)
 			{
-                HDailySignData hdailySignData2 = Singleton<HDailySignManager>.Instance.GetByDay(j + 1);
-                _items[j].txtItem.text = hdailySignData2.title;
+                HDailySignData hdailySignData = Singleton<HDailySignManager>.Instance.GetByDay(j + 1);
+                _items[j].txtItem.text = hdailySignData.title;
 				if (j + 1 < nextSignDay)
 				{
-                    _UpdateItemContent(_items[j], true, false, false, true, hdailySignData2.reward);
+                    _UpdateItemContent(_items[j], true, false, false, true, hdailySignData.reward);
 				}
 				else
 				{
-                    _UpdateItemContent(_items[j], false, false, true, false, hdailySignData2.reward);
+                    _UpdateItemContent(_items[j], false, false, true, false, hdailySignData.reward);
 				}
 			}
 		}

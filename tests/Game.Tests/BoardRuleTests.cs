@@ -98,7 +98,7 @@ public class BoardRuleTests : GameTest
     }
 
     [Fact]
-    public void ASavedBoardComesBackWithItsCatsAndEachBoxsTypeAndLevel()
+    public void ASavedBoardComesBackWithItsCatsAndEachBoxWithItsTypeAndLevel()
     {
         FinishTutorial();
         SpawnBox.Instance.CloneBox(0, 1, 2, 3);

@@ -47,7 +47,7 @@ public class CollectionRuleTests : PlayerGameTest
     }
 
     [Fact]
-    public void OrnamentsTakeCopiesOnceTheirCatIsReachedAndUpToTheirRaritysCap()
+    public void OrnamentsTakeCopiesOnceTheirCatIsReachedAndUpToTheCapOfTheirRarity()
     {
         FinishTutorial();
         OrnamentManager ornaments = OrnamentManager.Instance;
