@@ -53,12 +53,12 @@ public class GameHost
         Engine.Step();
     }
 
+    static string ClockFile => Path.Combine(Engine.DataPath, "HostClock.txt");
+
     /// <summary>
     /// The game's static fields as they were when the first host began (singletons, events and
     /// instances null, tables as initialised), put back for each new host.
     /// </summary>
-    static string ClockFile => Path.Combine(Engine.DataPath, "HostClock.txt");
-
     static void ResetStatics()
     {
         if (_staticStart == null)

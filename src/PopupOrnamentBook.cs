@@ -38,12 +38,12 @@ public class PopupOrnamentBook : Popup
         List<int> ids = Singleton<OrnamentManager>.Instance.ornamentIds;
         for (int i = 0; i < ids.Count; i++)
         {
-            var gameObject = Instantiate(OrnamentElementGameObject);
-            gameObject.transform.SetParent(ScrollViewContent, false);
+            var ornamentElementObject = Instantiate(OrnamentElementGameObject);
+            ornamentElementObject.transform.SetParent(ScrollViewContent, false);
             // Named after the ornament so each row can be told apart.
-            gameObject.name = "Ornament" + ids[i];
-            AddClickEvent(gameObject, OnClickElement);
-            OrnamentElementList.Add(gameObject);
+            ornamentElementObject.name = "Ornament" + ids[i];
+            AddClickEvent(ornamentElementObject, OnClickElement);
+            OrnamentElementList.Add(ornamentElementObject);
         }
         // The template stays in the scene, so hide it after cloning.
         OrnamentElementGameObject.SetActive(false);

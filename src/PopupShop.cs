@@ -122,15 +122,15 @@ public class PopupShop : Popup
 
     void SpawnShopElement()
     {
-        GameObject gameObject = null;
+        GameObject shopElementObject = null;
 
         // One row per cat level from 1 up to the game's max level minus 5, so the highest five
         // levels never get a row.
         for (int i = 1, max = SingletonMono<GameInfo>.Instance.GetGameMaxLevel() - 5; i <= max; i++)
         {
-            gameObject = Instantiate(ShopElementGameObject);
-            gameObject.transform.SetParent(ScrollViewContent, false);
-            ShopElementList.Add(gameObject.GetComponent<ShopElement>());
+            shopElementObject = Instantiate(ShopElementGameObject);
+            shopElementObject.transform.SetParent(ScrollViewContent, false);
+            ShopElementList.Add(shopElementObject.GetComponent<ShopElement>());
         }
         // The template object stays in the scene, so hide it after cloning or it would show as an
         // extra row.

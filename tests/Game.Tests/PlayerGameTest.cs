@@ -3,8 +3,8 @@ using System.IO;
 using System.Linq;
 
 /// <summary>
-/// What the tests of jobs 12-22 share: a new cat merged from the test panel's boxes, and the
-/// game's log (shares, the store's answers) while some commands run.
+/// What the collection, menu and reward tests share: a new cat merged from the test panel's
+/// boxes, and the game's log (shares, the store's answers) while some commands run.
 /// </summary>
 public abstract class PlayerGameTest : GameTest
 {
